@@ -1,0 +1,31 @@
+using System;
+using System.Windows;
+using CYVEZA;
+using CYVEZA.PDF;
+using System.Windows.Controls;
+using System.Runtime.Remoting.Contexts;
+using CyvezaSkin;
+using Tools;
+using System.Security;
+using System.Xml.Schema;
+using System.Security.Cryptography;
+using System.Media;
+using System.Management;
+using zxing.common;
+using ICSharpCode.SharpZipLib.Core;
+using UtilityDiagnosticTool.Common;
+using System.Net.Http;
+using CYVEZA.USB;
+
+namespace UtilityDiagnosticTool
+{
+    /// <summary>
+    /// Antecedent holds the controller and Dependent the attached device. Both strings are null in
+    /// a default-constructed instance.
+    /// </summary>
+    public struct USBControllerDevice
+    {
+        public String Antecedent;
+        public String Dependent;
+    }
+}
