@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Threading;
 using System.Timers;
 using UtilityDiagnosticTool.Common.Model;
-using USB;
+using Aimo.USB;
  
 namespace UtilityDiagnosticTool
 {
@@ -99,7 +99,7 @@ namespace UtilityDiagnosticTool
                             }
                             if (_usbDevice == null)
                             {
-                                _usbDevice = new USB.USBDevice(vid, pid, printer.usbPath);
+                                _usbDevice = new Aimo.USB.USBDevice(vid, pid, printer.usbPath);
                                 _usbDevice.OnUsbDataReceived += _usbDevice_OnUsbDataReceived;
                             }
                             if (_usbDevice != null && _usbDevice.IsOpen == false)

@@ -604,7 +604,7 @@ namespace UtilityDiagnosticTool
         /// </summary>
         public int IndexOf(byte[] data, byte[] find)
         {
-            for (int i = 0; i < data.Length - find.Length; i++)
+            for (int i = 0; i <= data.Length - find.Length; i++)
             {
                 if (data.Skip(i).Take(find.Length).SequenceEqual(find))
                 {

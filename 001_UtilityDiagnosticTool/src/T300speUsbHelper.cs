@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Timers;
-using USB;
+using Aimo.USB;
 using System.Threading;
 using UtilityDiagnosticTool.Common.Model;
 
@@ -98,7 +98,7 @@ namespace UtilityDiagnosticTool
                             }
                             if (_usbDevice == null)
                             {
-                                _usbDevice = new USB.USBDevice(vid, pid, printer.usbPath);
+                                _usbDevice = new Aimo.USB.USBDevice(vid, pid, printer.usbPath);
                                 _usbDevice.OnUsbDataReceived += _usbDevice_OnUsbDataReceived;
                             }
                             if (_usbDevice != null && _usbDevice.IsOpen == false)

@@ -9,7 +9,6 @@ using System.Text.RegularExpressions;
 using System.IO;
 using System.Data;
 using System.Xml;
-using AimoSkin.Controls;
 using AimoSkin.Helper;
 
 namespace UtilityDiagnosticTool

@@ -1,20 +1,19 @@
 using System.Windows;
-using CYVEZA;
-using CYVEZA.PDF;
+using Aimo;
+using Aimo.PDF;
 using System.Windows.Controls;
 using System.Runtime.Remoting.Contexts;
-using CyvezaSkin;
+using AimoSkin;
 using Tools;
 using System.Security;
 using System.Xml.Schema;
 using System.Security.Cryptography;
 using System.Media;
 using System.Management;
-using zxing.common;
-using ICSharpCode.SharpZipLib.Core;
+using ZXing.Common;
 using UtilityDiagnosticTool.Common;
 using System.Net.Http;
-using CYVEZA.USB;
+using Aimo.USB;
 
 namespace UtilityDiagnosticTool
 {

@@ -1684,7 +1684,7 @@ namespace UtilityDiagnosticTool
             g.Dispose();
 
             int iTemBitHigh = temBit.Height;
-            byte[] resArr = PrinterWork.ObmetiaPrintDll.GetObmetiaTSPLPrintData(temBit, 0, 148, 0);
+            byte[] resArr = PrinterWork.QuinPrintDll.GetQuinTSPLPrintData(temBit, 0, 148, 0);
 
             // Wrapped in a 102×152 mm job: header, raster from GetObmetiaTSPLPrintData, CRLF,
             // PRINT, CRLF.
