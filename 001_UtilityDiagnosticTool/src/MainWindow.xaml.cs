@@ -272,7 +272,6 @@ namespace UtilityDiagnosticTool
         /// </summary>
         private int UcSN_TransfEventWriter(SnParameter snParameter)
         {
-            string command = Encoding.ASCII.GetString(snParameter.data).Trim();
             switch (snParameter.command)
             {
                 case Command.SSSWSN:
@@ -283,13 +282,13 @@ namespace UtilityDiagnosticTool
                     }
                     return sn == snParameter.erpSN ? 1 : 0;
                 case Command.SSSGETVERSION:
-                    ucSN.version = Query(command) ?? "";
+                    ucSN.version = Query(Encoding.ASCII.GetString(snParameter.data).Trim()) ?? "";
                     Match number = Regex.Match(ucSN.version, @"(\d+)\D*$");
                     int version;
                     return number.Success && int.TryParse(number.Groups[1].Value, out version) ? version : 0;
                 case Command.SSSGETMAC:
                 case Command.WIFI_GET_BLE_MAC:
-                    ucSN.mac = Query(command) ?? "";
+                    ucSN.mac = Query(Encoding.ASCII.GetString(snParameter.data).Trim()) ?? "";
                     return string.IsNullOrWhiteSpace(ucSN.mac) ? 0 : 1;
                 default:
                     return Send(snParameter.data) ? 1 : -1;
