@@ -1686,7 +1686,7 @@ namespace UtilityDiagnosticTool
             int iTemBitHigh = temBit.Height;
             byte[] resArr = PrinterWork.QuinPrintDll.GetQuinTSPLPrintData(temBit, 0, 148, 0);
 
-            // Wrapped in a 102×152 mm job: header, raster from GetObmetiaTSPLPrintData, CRLF,
+            // Wrapped in a 102×152 mm job: header, raster from GetQuinTSPLPrintData, CRLF,
             // PRINT, CRLF.
             string labelformat = "SIZE 102 mm,152 mm\r\n" +
                                  "                GAP 3 mm, 0 mm\r\n" +
