@@ -1,6 +1,6 @@
 // Stand-in for the printer maker's skin library (AimoSkin.Helper): the XML helpers that the
 // communication tool saves and reads its send records with, over System.Xml. Each helper works
-// on one document at a time.
+// on one document at a time and keeps whitespace, so a record of spaces or line breaks survives.
 using System.Xml;
 
 namespace AimoSkin.Helper
@@ -14,7 +14,7 @@ namespace AimoSkin.Helper
         /// </summary>
         public static XmlElement CreateRootElement(string name)
         {
-            document = new XmlDocument();
+            document = new XmlDocument { PreserveWhitespace = true };
             return (XmlElement)document.AppendChild(document.CreateElement(name));
         }
 
@@ -52,7 +52,7 @@ namespace AimoSkin.Helper
 
         public static void LoadXml(string path)
         {
-            document = new XmlDocument();
+            document = new XmlDocument { PreserveWhitespace = true };
             document.Load(path);
         }
 

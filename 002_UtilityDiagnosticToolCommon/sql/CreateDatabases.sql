@@ -24,10 +24,10 @@ CREATE TABLE tb_sn_rule (
     serial_number varchar(20) NOT NULL PRIMARY KEY,
     internal_model nvarchar(100) NULL,
     external_model nvarchar(100) NULL,
-    series nvarchar(50) NULL,
+    series nvarchar(50) NOT NULL DEFAULT '',
     printer_dpi int NOT NULL DEFAULT 203,
     support_flag varchar(10) NULL,
-    blue_support_flag varchar(10) NULL,
+    blue_support_flag varchar(10) NOT NULL DEFAULT '0',
     usb_support_flag varchar(10) NULL,
     wifi_support_flag varchar(10) NULL
 );
@@ -100,7 +100,7 @@ CREATE TABLE tb_mac_wip (
 -- SNs to write, by production lot (DAL_WmsCollectSN).
 CREATE TABLE tb_wms_collect_sn1 (
     id varchar(200) NOT NULL PRIMARY KEY,
-    sn_no varchar(200) NULL,
+    sn_no varchar(200) NOT NULL DEFAULT '',
     sheet_qty decimal(18, 2) NOT NULL DEFAULT 0,
     pur_lot varchar(100) NULL,
     type_name nvarchar(50) NULL,
@@ -121,7 +121,7 @@ CREATE TABLE tb_wms_collect_sn1 (
     part_spec varchar(500) NULL,
     version1 varchar(40) NULL,
     code_q nvarchar(80) NULL,
-    rise1 varchar(50) NULL,
+    rise1 varchar(50) NOT NULL DEFAULT '',
     mac varchar(50) NULL,
     version varchar(40) NULL,
     update_time datetime NULL,

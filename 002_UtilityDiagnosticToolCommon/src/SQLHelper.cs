@@ -57,6 +57,14 @@ namespace UtilityDiagnosticTool.Common
             SqlCommand cmd = new SqlCommand(sql, conn) { CommandType = type };
             if (paras != null)
             {
+                // SqlClient leaves out a parameter whose value is null, so send it as DBNull.
+                foreach (SqlParameter para in paras)
+                {
+                    if (para.Value == null)
+                    {
+                        para.Value = DBNull.Value;
+                    }
+                }
                 cmd.Parameters.AddRange(paras);
             }
             return cmd;
