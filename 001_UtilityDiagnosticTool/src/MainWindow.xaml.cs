@@ -4,6 +4,7 @@ using System.ComponentModel;
 using System.Data;
 using System.IO.Ports;
 using System.Linq;
+using System.Management;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading;
@@ -20,11 +21,16 @@ namespace UtilityDiagnosticTool
     public partial class MainWindow : Window
     {
         /// <summary>
-        /// The printer under test. The screens keep this instance, so it is filled, never replaced.
+        /// The printer under test. The SN and Bluetooth screens keep this instance, so it is
+        /// filled, never replaced.
         /// </summary>
         private readonly PrinterInfoModel printerInfoModel = new PrinterInfoModel();
         private List<PrinterInfoModel> usbPrinters = new List<PrinterInfoModel>();
         private USBDevice usbDevice;
+        /// <summary>
+        /// The device interface path of the connected USB printer.
+        /// </summary>
+        private string usbPath;
         private SerialPort serialPort;
         /// <summary>
         /// What the printer sent since the last command went out.
@@ -35,11 +41,15 @@ namespace UtilityDiagnosticTool
         private readonly Uc_BT_Test ucBT;
         private readonly Uc_NGRegister ucNG;
         private readonly Uc_CommTool ucComm;
+        /// <summary>
+        /// 自动搜索: reports the USB devices that are plugged in or out.
+        /// </summary>
+        private readonly ManagementEventWatcher usbWatcher;
 
         public MainWindow()
         {
             InitializeComponent();
-            Global.printerInfoModels = PrinterConst.GetPrinterInfo();
+            Global.printerInfoModels = PrinterConst.GetPrinterInfo() ?? new List<PrinterInfoModel>();
 
             ucSN = new Uc_SN(printerInfoModel, Global.printerInfoModels, 1);
             ucSN.TransfEventWriter += UcSN_TransfEventWriter;
@@ -55,6 +65,10 @@ namespace UtilityDiagnosticTool
             tab_NG.Content = ucNG;
             tab_Comm.Content = ucComm;
             ReadPrinter();
+
+            usbWatcher = new ManagementEventWatcher("SELECT * FROM __InstanceOperationEvent WITHIN 1 WHERE TargetInstance ISA 'Win32_USBControllerDevice'");
+            usbWatcher.EventArrived += UsbWatcher_EventArrived;
+            usbWatcher.Start();
         }
 
         #region 连接打印机
@@ -62,6 +76,11 @@ namespace UtilityDiagnosticTool
         /// Lists the B246D found on a serial port and the USB printers; a USB row's port is its path.
         /// </summary>
         private void btn_Search_Click(object sender, RoutedEventArgs e)
+        {
+            SearchPrinters();
+        }
+
+        private DataTable SearchPrinters()
         {
             Disconnect();
             usbPrinters = new IPrinterDeviceInfo().GetConnectedPrinters().Select(o => new PrinterInfoModel(o)).ToList();
@@ -72,6 +91,7 @@ namespace UtilityDiagnosticTool
             }
             dg_Printers.ItemsSource = dt.DefaultView;
             dg_Printers.SelectedIndex = dt.Rows.Count > 0 ? 0 : -1;
+            return dt;
         }
 
         private void btn_Connect_Click(object sender, RoutedEventArgs e)
@@ -111,6 +131,7 @@ namespace UtilityDiagnosticTool
                 usbDevice = new USBDevice(Convert.ToUInt16(usbPrinter.VID, 16), Convert.ToUInt16(usbPrinter.PID, 16), usbPrinter.usbPath);
                 usbDevice.OnUsbDataReceived += Received;
                 usbDevice.Open();
+                usbPath = usbPrinter.usbPath;
             }
             else
             {
@@ -138,6 +159,7 @@ namespace UtilityDiagnosticTool
                 usbDevice.OnUsbDataReceived -= Received;
                 usbDevice.Close();
                 usbDevice = null;
+                usbPath = null;
             }
             if (serialPort != null)
             {
@@ -149,7 +171,8 @@ namespace UtilityDiagnosticTool
 
         /// <summary>
         /// Reads SN and version, takes the model's data from the row of its first four SN
-        /// characters, then the MAC, and hands the printer to the defect registration.
+        /// characters, then the MAC, and hands the printer to the defect registration. With
+        /// 自动测试 ticked, a printer that was found is then tested as 开始测试 does.
         /// </summary>
         private void ReadPrinter()
         {
@@ -170,15 +193,105 @@ namespace UtilityDiagnosticTool
 
             txt_PrinterState.Text = string.IsNullOrWhiteSpace(sn) ? "没有找到打印机" :
                 "打印机：" + printerInfoModel.printerName + "  SN：" + sn + "  固件版本：" + printerInfoModel.version + "  MAC：" + printerInfoModel.macAddress;
-            ucNG.SetPrinterInfo(printerInfoModel);
+            // The defect registration writes into the model it gets, so it gets its own copy.
+            ucNG.SetPrinterInfo(new PrinterInfoModel
+            {
+                printerSN = printerInfoModel.printerSN,
+                version = printerInfoModel.version,
+                printerName = printerInfoModel.printerName,
+                printerSeries = printerInfoModel.printerSeries,
+                dpi = printerInfoModel.dpi,
+                bBluetooth = printerInfoModel.bBluetooth,
+                wifi_support_flag = printerInfoModel.wifi_support_flag,
+                macAddress = printerInfoModel.macAddress
+            });
+            if (!string.IsNullOrWhiteSpace(sn) && ucBT.cb_AutoTest.IsChecked == true)
+            {
+                ucBT.StartTest(printerInfoModel);
+            }
         }
 
         /// <summary>
-        /// The printer's MAC, or Global.macExist when it has no Bluetooth.
+        /// The printer's MAC as the SN screen reads it: SSSGETMAC with Bluetooth, else WIFI
+        /// GET_BLE_MAC with Wi-Fi, else Global.macExist.
         /// </summary>
         private string ReadMac()
         {
-            return printerInfoModel.bBluetooth == "1" ? Query(Command.SSSGETMAC.ToString()) ?? "" : Global.macExist;
+            if (printerInfoModel.bBluetooth == "1")
+            {
+                return Query(Command.SSSGETMAC.ToString()) ?? "";
+            }
+            return printerInfoModel.wifi_support_flag == "1" ? Query("WIFI GET_BLE_MAC") ?? "" : Global.macExist;
+        }
+
+        /// <summary>
+        /// Hands each plug-in or removal of a USB device to the window's dispatcher, whose queue
+        /// also runs while a message box is open.
+        /// </summary>
+        private void UsbWatcher_EventArrived(object sender, EventArrivedEventArgs e)
+        {
+            ManagementBaseObject target = (ManagementBaseObject)e.NewEvent["TargetInstance"];
+            USBControllerDevice device = new USBControllerDevice
+            {
+                Antecedent = target["Antecedent"] as string,
+                Dependent = target["Dependent"] as string
+            };
+            string eventClass = e.NewEvent.ClassPath.ClassName;
+            if (eventClass == "__InstanceCreationEvent")
+            {
+                Dispatcher.BeginInvoke(new Action(() => PrinterArrived(device)));
+            }
+            else if (eventClass == "__InstanceDeletionEvent")
+            {
+                Dispatcher.BeginInvoke(new Action(PrinterRemoved));
+            }
+        }
+
+        /// <summary>
+        /// Searches as 搜索打印机 does and connects the USB printer that the device names, else the
+        /// B246D found on a serial port. With a printer connected, only a USB printer's arrival
+        /// counts, as one plug-in raises an event for each of the device's parts.
+        /// </summary>
+        private void PrinterArrived(USBControllerDevice device)
+        {
+            // Dependent names the device as Win32_PnPEntity.DeviceID="USB\\VID_...", backslashes doubled.
+            string dependent = (device.Dependent ?? "").Replace("\\\\", "\\");
+            Func<PrinterInfoModel, bool> arrived = o => dependent.IndexOf("\"" + o.USBDeviceID + "\"", StringComparison.OrdinalIgnoreCase) >= 0;
+            if ((usbDevice != null || serialPort != null) && !new IPrinterDeviceInfo().GetConnectedPrinters().Select(o => new PrinterInfoModel(o)).Any(arrived))
+            {
+                return;
+            }
+            DataTable dt = SearchPrinters();
+            PrinterInfoModel usbPrinter = usbPrinters.FirstOrDefault(arrived);
+            if (usbPrinter != null)
+            {
+                Connect(usbPrinter, usbPrinter.usbPath);
+                return;
+            }
+            foreach (DataRow row in dt.Rows)
+            {
+                string port = row[1].ToString();
+                if (!usbPrinters.Exists(o => o.usbPath == port))
+                {
+                    Connect(null, port);
+                    return;
+                }
+            }
+        }
+
+        /// <summary>
+        /// When the connected printer's USB device or serial port is no longer listed, disconnects
+        /// and reads again, which leaves the SN empty.
+        /// </summary>
+        private void PrinterRemoved()
+        {
+            bool usbGone = usbDevice != null && !new IPrinterDeviceInfo().GetConnectedPrinters().Exists(o => new PrinterInfoModel(o).usbPath == usbPath);
+            bool serialGone = serialPort != null && !SerialPort.GetPortNames().Contains(serialPort.PortName);
+            if (usbGone || serialGone)
+            {
+                Disconnect();
+                ReadPrinter();
+            }
         }
         #endregion
 
@@ -324,6 +437,7 @@ namespace UtilityDiagnosticTool
 
         private void Window_Closing(object sender, CancelEventArgs e)
         {
+            usbWatcher.Stop();
             ucComm.WriteXml(ucComm.GetUserRecords());
             ucNG.DisposeUSB();
             Disconnect();
