@@ -83,7 +83,7 @@ namespace UtilityDiagnosticTool
         private DataTable SearchPrinters()
         {
             Disconnect();
-            usbPrinters = new IPrinterDeviceInfo().GetConnectedPrinters().Select(o => new PrinterInfoModel(o)).ToList();
+            usbPrinters = GetUsbPrinters();
             DataTable dt = new SerialPortHelper().GetProductNumBySerialPort();
             foreach (var printer in usbPrinters)
             {
@@ -92,6 +92,11 @@ namespace UtilityDiagnosticTool
             dg_Printers.ItemsSource = dt.DefaultView;
             dg_Printers.SelectedIndex = dt.Rows.Count > 0 ? 0 : -1;
             return dt;
+        }
+
+        private static List<PrinterInfoModel> GetUsbPrinters()
+        {
+            return new IPrinterDeviceInfo().GetConnectedPrinters().Select(o => new PrinterInfoModel(o)).ToList();
         }
 
         private void btn_Connect_Click(object sender, RoutedEventArgs e)
@@ -257,7 +262,7 @@ namespace UtilityDiagnosticTool
             // Dependent names the device as Win32_PnPEntity.DeviceID="USB\\VID_...", backslashes doubled.
             string dependent = (device.Dependent ?? "").Replace("\\\\", "\\");
             Func<PrinterInfoModel, bool> arrived = o => dependent.IndexOf("\"" + o.USBDeviceID + "\"", StringComparison.OrdinalIgnoreCase) >= 0;
-            if ((usbDevice != null || serialPort != null) && !new IPrinterDeviceInfo().GetConnectedPrinters().Select(o => new PrinterInfoModel(o)).Any(arrived))
+            if ((usbDevice != null || serialPort != null) && !GetUsbPrinters().Any(arrived))
             {
                 return;
             }
@@ -285,7 +290,7 @@ namespace UtilityDiagnosticTool
         /// </summary>
         private void PrinterRemoved()
         {
-            bool usbGone = usbDevice != null && !new IPrinterDeviceInfo().GetConnectedPrinters().Exists(o => new PrinterInfoModel(o).usbPath == usbPath);
+            bool usbGone = usbDevice != null && !GetUsbPrinters().Exists(o => o.usbPath == usbPath);
             bool serialGone = serialPort != null && !SerialPort.GetPortNames().Contains(serialPort.PortName);
             if (usbGone || serialGone)
             {
