@@ -851,7 +851,7 @@ namespace UtilityDiagnosticTool
         /// Parses hex pairs into bytes after removing spaces, e.g. "41540D0A" gives four bytes. An
         /// odd-length string gets a space added, which makes Convert.ToByte throw on the last pair.
         /// </summary>
-        static byte[] strToToHexByte(string hexString)
+        internal static byte[] strToToHexByte(string hexString)
         {
             hexString = hexString.Replace(" ", "");
             if ((hexString.Length % 2) != 0)

@@ -11,20 +11,11 @@ namespace UtilityDiagnosticTool
     public static class String2HexHelper
     {
         /// <summary>
-        /// Parses hex pairs into bytes after removing spaces, e.g. "53 53 0D0A" gives four bytes. An
-        /// odd-length string gets a space added, which makes Convert.ToByte throw on the last pair.
+        /// Parses hex pairs into bytes after removing spaces, as SerialPortHelper's parser does.
         /// </summary>
         public static byte[] strToToHexByte(string hexString)
         {
-            hexString = hexString.Replace(" ", "");
-            if ((hexString.Length % 2) != 0)
-                hexString += " ";
-            byte[] returnBytes = new byte[hexString.Length / 2];
-            for (int i = 0; i < returnBytes.Length; i++)
-            {
-                returnBytes[i] = Convert.ToByte(hexString.Substring(i * 2, 2), 16);
-            }
-            return returnBytes;
+            return SerialPortHelper.strToToHexByte(hexString);
         }
 
         /// <summary>
