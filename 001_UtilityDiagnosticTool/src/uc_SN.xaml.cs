@@ -276,7 +276,7 @@ namespace UtilityDiagnosticTool
                                 var infoModels = printerInfoList.FindAll(o => o.printerName == pName);
                                 if (infoModels != null)
                                 {
-                                    string printerSN = infoModel.printerSN;
+                                    string printerSN = printerInfoModel.printerSN;
                                     if (!string.IsNullOrWhiteSpace(printerSN))
                                     {
                                         printerSN = printerSN.Substring(0, 4);
@@ -433,7 +433,7 @@ namespace UtilityDiagnosticTool
                                         }
                                         else if (msgResult == MessageBoxResult.No)
                                         {
-                                            if (i > 0) --i;
+                                            if (i >= 0) --i;
                                             continue;
                                         }
                                         else
