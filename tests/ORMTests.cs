@@ -42,6 +42,12 @@ namespace UtilityDiagnosticTool.Tests
             Assert.Equal("7", model.id);
             Assert.Equal("004", model.unphenomenonac_no);
             Assert.Null(model.unphenomenonac);
+
+            // A column that matches a non-string property is converted to the property's type.
+            DataTable printers = new DataTable();
+            printers.Columns.Add("DPI", typeof(int));
+            printers.Rows.Add(300);
+            Assert.Equal(300, Assert.Single(ORM.DtToList<PrinterInfoModel>(printers)).dpi);
         }
 
         [Fact]
@@ -51,6 +57,17 @@ namespace UtilityDiagnosticTool.Tests
 
             Assert.Equal(new[] { "id", "unphenomenonac_no", "unphenomenonac" }, new[] { dt.Columns[0].ColumnName, dt.Columns[1].ColumnName, dt.Columns[2].ColumnName });
             Assert.Equal(new object[] { "1", "004", "外观" }, dt.Rows[0].ItemArray);
+
+            // A nullable property gets a column of its underlying type, and null becomes DBNull.
+            DataTable nullables = ORM.ToDataTable(new List<NullableModel> { new NullableModel { qty = 3 } });
+            Assert.Equal(new[] { typeof(int), typeof(DateTime) }, new[] { nullables.Columns[0].DataType, nullables.Columns[1].DataType });
+            Assert.Equal(new object[] { 3, DBNull.Value }, nullables.Rows[0].ItemArray);
+        }
+
+        private class NullableModel
+        {
+            public int? qty { get; set; }
+            public DateTime? date { get; set; }
         }
     }
 }

@@ -30,7 +30,7 @@ namespace UtilityDiagnosticTool
             try
             {
                 // FileShare.None makes the open fail while another process has the file open. Any
-                // exception here is swallowed, and the result stays null if the open failed.
+                // exception here shows its message and returns null.
                 FileStream fs = new FileStream(filePath, FileMode.Open, FileAccess.Read, FileShare.None);
                 fileBytes = new byte[fs.Length];  //將byte數組的長度設置為文件的長度
                 for (int i = 0; i < fs.Length; i++)
@@ -40,7 +40,10 @@ namespace UtilityDiagnosticTool
                 fs.Close();
             }
             catch (Exception e)
-            {           }
+            {
+                MessageBox.Show(e.Message);
+                fileBytes = null;
+            }
 
             return fileBytes;
 
@@ -72,6 +75,8 @@ namespace UtilityDiagnosticTool
             byte[] _buffer = new byte[1024];
             int intTotalBytesToRead = _buffer.Length;
             int _read = 0; int _toread = 0;
+            // One decoder for all chunks keeps a character split across two chunks whole.
+            Decoder decoder = Encoding.Default.GetDecoder();
             while (lgTotalBytes > 0)
             {
                 // The position is set to the running total before each read, so each pass
@@ -91,7 +96,9 @@ namespace UtilityDiagnosticTool
 
                 if (_read == 0) break;
                 _toread += _read; lgTotalBytes -= _read;
-                string s = Encoding.Default.GetString(_buffer);
+                char[] chars = new char[decoder.GetCharCount(_buffer, 0, _buffer.Length, lgTotalBytes == 0)];
+                decoder.GetChars(_buffer, 0, _buffer.Length, chars, 0, lgTotalBytes == 0);
+                string s = new string(chars);
                 // NUL bytes become spaces so binary content can be shown as text.
                 s = s.Replace("\0", " ");
                 data += s;
@@ -154,8 +161,7 @@ namespace UtilityDiagnosticTool
         {
 
             // Reads a text file of hex digits in its detected encoding and converts it to bytes.
-            // Returns null when the file does not exist. After a read error, whatever lines were
-            // read are still converted.
+            // Returns null when the file does not exist or cannot be read.
             byte[] bytesResult = null;
             if (File.Exists(filePath))
             {
@@ -179,6 +185,7 @@ namespace UtilityDiagnosticTool
                 {
                     Console.WriteLine("The file could not be read:");
                     Console.WriteLine(e.Message);
+                    return null;
                 }
                 bytesResult = String2HexHelper.strToToHexByte(psLines.Replace("\r\n", ""));
             }

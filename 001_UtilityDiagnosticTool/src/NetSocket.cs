@@ -16,16 +16,19 @@ namespace UtilityDiagnosticTool
         {
             IPEndPoint ipep;                                     //IP端口
             ipep = new IPEndPoint(IPAddress.Parse(host), port);  //創建IP,端口
-            Socket server = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);       //聲明一個Socket(客戶端、IP類型、字節流、TCP協議)
-            server.Connect(ipep);                                //連接服務端
-            server.Send(data);
-            string res = "";                                    //聲明一個String,用來保存輸出信息
-            byte[] recv = new byte[4096];
-            int recvlength = server.Receive(recv, recv.Length, 0);  //聲明並保存Socket.Receive返回值	length
-            res += Encoding.ASCII.GetString(recv, 0, recvlength);         //將收到的byte[]轉成字符串保存到res中
-            Console.WriteLine(res);
-            Console.ReadLine();
-            server.Close();
+            // The using block also closes the socket when connecting, sending or receiving throws.
+            using (Socket server = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp))       //聲明一個Socket(客戶端、IP類型、字節流、TCP協議)
+            {
+                server.Connect(ipep);                                //連接服務端
+                server.Send(data);
+                string res = "";                                    //聲明一個String,用來保存輸出信息
+                byte[] recv = new byte[4096];
+                int recvlength = server.Receive(recv, recv.Length, 0);  //聲明並保存Socket.Receive返回值	length
+                res += Encoding.ASCII.GetString(recv, 0, recvlength);         //將收到的byte[]轉成字符串保存到res中
+                Console.WriteLine(res);
+                Console.ReadLine();
+                server.Close();
+            }
         }
     }
 }

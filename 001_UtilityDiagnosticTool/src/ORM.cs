@@ -22,7 +22,8 @@ namespace UtilityDiagnosticTool
         public static DataTable ToDataTable<T>(List<T> list)
         {
             // Builds one column per public property, named and typed after it. DataColumn does not
-            // accept Nullable<T> types, so such properties throw here.
+            // accept Nullable<T> types, so such a property gets a column of its underlying type and
+            // a null value is stored as DBNull.
             DataTable dt = new DataTable();
             var type = typeof(T);
             var properties = new List<PropertyInfo>();
@@ -30,13 +31,13 @@ namespace UtilityDiagnosticTool
             Array.ForEach(type.GetProperties(), p =>
             {
                 properties.Add(p);
-                dt.Columns.Add(p.Name, p.PropertyType);
+                dt.Columns.Add(p.Name, Nullable.GetUnderlyingType(p.PropertyType) ?? p.PropertyType);
             });
             foreach (var item in list)
             {
                 var row = dt.NewRow();
                 // 遍历实体属性创建datatable的数据行
-                properties.ForEach(p => row[p.Name] = p.GetValue(item, null));
+                properties.ForEach(p => row[p.Name] = p.GetValue(item, null) ?? DBNull.Value);
                 dt.Rows.Add(row);
             }
             return dt;
@@ -105,8 +106,8 @@ namespace UtilityDiagnosticTool
         /// <returns></returns>
         public static List<T> DtToList<T>(DataTable dt)
         {
-            // Every matched value is assigned as its string form, so matched properties must be of
-            // type string. Columns.Contains ignores case, unlike the exact match in
+            // Every matched value is converted to the property's type, or assigned as its string
+            // form to a string property. Columns.Contains ignores case, unlike the exact match in
             // DataSetToIList.
             List<T> list = new List<T>();
             foreach (DataRow row in dt.Rows)
@@ -122,7 +123,8 @@ namespace UtilityDiagnosticTool
                         // unchanged.
                         if (val.ToString() != "")
                         {
-                            pi.SetValue(_t, val.ToString(), null);
+                            Type type = Nullable.GetUnderlyingType(pi.PropertyType) ?? pi.PropertyType;
+                            pi.SetValue(_t, type == typeof(string) ? val.ToString() : Convert.ChangeType(val, type), null);
                         }
                     }
                 }

@@ -55,7 +55,7 @@ namespace UtilityDiagnosticTool
                     new PrinterInfoModel(){ printerName= "CS 60pro 300BT",T_sample01 = "TEST 01_300.prn",T_sample02="TEST 02 -300.prn"},
                     new PrinterInfoModel(){ printerName= "T310",T_sample01 = "TEST 01_300.prn",T_sample02="TEST 02 -300.prn"},
                     new PrinterInfoModel(){ printerName= "CT310",T_sample01 = "TEST 01_300.prn",T_sample02="TEST 02 -300.prn"},
-                    new PrinterInfoModel(){ printerName= "CT610",T_sample01 = "TEST 01 CT610.prn",T_sample02="TEST 01 CT610.prn"},
+                    new PrinterInfoModel(){ printerName= "CT610",T_sample01 = "TEST 01 CT610.prn",T_sample02="TEST 02 CT610.prn"},
                     new PrinterInfoModel(){ printerName= "T420",T_sample01 = "TEST 01_300.prn",T_sample02="TEST 02 -300.prn"},
                     new PrinterInfoModel(){ printerName= "T460",T_sample01 = "TEST 01_300.prn",T_sample02="TEST 02 -300.prn"},
                 };

@@ -416,8 +416,8 @@ namespace UtilityDiagnosticTool
                     {
                         TransfEventWriter("测试盒子连接蓝牙失败", true);
                         //关闭串口
-                        serialPort.Dispose();
-                        serialPort.Close();
+                        serialPort?.Dispose();
+                        serialPort?.Close();
                         return;
                     }
                     //******************************
@@ -433,15 +433,15 @@ namespace UtilityDiagnosticTool
                     //******************************
                     IvtCutOffMac(model);
                     //关闭串口
-                    serialPort.Dispose();
-                    serialPort.Close();
+                    serialPort?.Dispose();
+                    serialPort?.Close();
                 }
             }
             catch (Exception ex)
             {
                 //关闭串口
-                serialPort.Dispose();
-                serialPort.Close();
+                serialPort?.Dispose();
+                serialPort?.Close();
             }
             // Lets the window show the status messages written during the blocking sequence above.
             RefreshControl.DoEvents();
@@ -470,7 +470,7 @@ namespace UtilityDiagnosticTool
                     byteSourceSP.AddRange(bs);
                     ReadBuffer = byteSourceSP.ToArray();
                     string res = Encoding.Default.GetString(ReadBuffer);
-                    System.Console.WriteLine(serialPort.ReadExisting());
+                    System.Console.WriteLine(res);
                     //****************************
                     if (bleModel.testBoxName.Equals(BleTypeEnum.IVT.ToString()))
                     {
@@ -512,10 +512,11 @@ namespace UtilityDiagnosticTool
                             if (val >= 0)
                             {
                                 string sResSourceSP_get = String2HexHelper.HexStringToString(BitConverter.ToString(byteSourceSP.ToArray()), Encoding.Default);
-                                byteSourceSP.Clear();
                                 // The serial number is the 15 characters right after the 9-byte
-                                // header.
+                                // header. Until all of them have arrived, Substring throws and the
+                                // buffer is kept for the next chunk.
                                 testBoxDataReceived = sResSourceSP_get.Substring(val + 9, 15);
+                                byteSourceSP.Clear();
                                 bReadFinish = true;
                             }
                         }
@@ -617,8 +618,8 @@ namespace UtilityDiagnosticTool
 
         #region IVT 都是16进制数据格式
         /// <summary>
-        /// Puts the IVT box into work mode 3 before connecting. A write error sets serialPort to
-        /// null, which makes every later step skip its write.
+        /// Puts the IVT box into work mode 3 before connecting. A write error closes the port and
+        /// sets serialPort to null, which makes every later step skip its write.
         /// </summary>
         private void SetWorkMode()
         {
@@ -634,6 +635,7 @@ namespace UtilityDiagnosticTool
             }
             catch (Exception)
             {
+                serialPort.Close();
                 serialPort = null;
             }
         }
@@ -739,6 +741,7 @@ namespace UtilityDiagnosticTool
             }
             catch (Exception ex)
             {
+                serialPort.Close();
                 serialPort = null;
             }
         }
@@ -799,6 +802,7 @@ namespace UtilityDiagnosticTool
             }
             catch (Exception ex)
             {
+                serialPort.Close();
                 serialPort = null;
             }
         }
@@ -826,6 +830,7 @@ namespace UtilityDiagnosticTool
             }
             catch (Exception ex)
             {
+                serialPort.Close();
                 serialPort = null;
             }
         }

@@ -119,7 +119,8 @@ namespace UtilityDiagnosticTool
             }
             else
             {
-                // An empty discovery list reports false but leaves any open device as it is.
+                // An empty discovery list closes any open device and reports false.
+                Dispose();
                 TransfEventShowUSB(false);
             }
 

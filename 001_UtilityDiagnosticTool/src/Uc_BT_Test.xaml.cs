@@ -118,6 +118,8 @@ namespace UtilityDiagnosticTool
                 bool IsBleResukt = false;
                 if (IsTestBLE)
                 {
+                    // A PC-radio result from an earlier run must not count for this one.
+                    bBleResult = false;
                     // An existing bleModel is reused with its results cleared. Only when there is
                     // none, and the PC radio is not chosen, is a test box searched for.
                     // CheckTestBox leaves bleModel null if no box is found, and the test then
@@ -206,9 +208,9 @@ namespace UtilityDiagnosticTool
                                 sampleData = GetSampleData3(model);
                                 if (sampleData != null && sampleData.Length != 0)
                                 {
-                                    // The box accepts only typed digits, so the text parses unless
-                                    // it is empty or too large for an int.
-                                    int printcount = Convert.ToInt32(txtPrintCount.Text.Trim());
+                                    // The box accepts only typed digits; an empty box, or text that
+                                    // does not parse, prints no copies.
+                                    int.TryParse(txtPrintCount.Text.Trim(), out int printcount);
                                     TransfEventWriterBT(Command.TestSample, sampleData, printcount, bLearn);
                                 }
                             }
@@ -224,7 +226,7 @@ namespace UtilityDiagnosticTool
                                     {
                                         if (i > 0)
                                             bLearn = false;
-                                        int printcount = Convert.ToInt32(txtPrintCount.Text.Trim());
+                                        int.TryParse(txtPrintCount.Text.Trim(), out int printcount);
                                         TransfEventWriterBT(Command.TestSample, sampleData, printcount, bLearn);
                                     }
                                 }
@@ -576,6 +578,7 @@ namespace UtilityDiagnosticTool
             }
             else
             {
+                btConnection.Dispose();
                 this.Dispatcher.Invoke(
                                          (Action)(() =>
                                          {
@@ -768,7 +771,7 @@ namespace UtilityDiagnosticTool
             byte[] bytes = GetSampleData2("3050604080E4",1);
             if (bytes != null && bytes.Length != 0)
             {
-                int printcount = Convert.ToInt32(txtPrintCount.Text.Trim());
+                int.TryParse(txtPrintCount.Text.Trim(), out int printcount);
                 TransfEventWriterBT(Command.TestSample, bytes, printcount, false);
             }
         }

@@ -167,7 +167,7 @@ namespace UtilityDiagnosticTool
 
             if (tab_text != null)
             {
-                for (int i = 0; i < tab_text.Items.Count; i++)
+                for (int i = 0; i < tab_text.Items.Count && i < userRecordsList.Count; i++)
                 {
                     if (tab_text.Items[i] is TabItem)
                     {
@@ -179,8 +179,8 @@ namespace UtilityDiagnosticTool
 
                             if (tabTextBox != null)
                             {
-                                // Requires at least as many records as tabs; the tab at index i
-                                // receives record i.
+                                // The tab at index i receives record i; tabs beyond the last
+                                // record keep their text.
                                 tabTextBox.Text = userRecordsList[i];
                             }
                         }
@@ -209,9 +209,9 @@ namespace UtilityDiagnosticTool
             {
                 if ((bool)rb_receiveHex.IsChecked)                                  //以Hex接收
                 {
-                    // BitConverter separates bytes with dashes but adds nothing between calls:
-                    // {0x0A,0x1B} then {0x2C} shows "0A-1B2C".
-                    str = BitConverter.ToString(data);
+                    // BitConverter separates bytes with dashes, and a space ends each chunk:
+                    // {0x0A,0x1B} then {0x2C} shows "0A-1B 2C ".
+                    str = BitConverter.ToString(data) + " ";
                 }
                 else if ((bool)rb_receiveText.IsChecked)                             //以Ansi接收
                 {
@@ -356,10 +356,10 @@ namespace UtilityDiagnosticTool
                         for (int i = 0; i < sendText.Length; i++)
                         {
                             Regex reg = new Regex("^[一-龥]$");
-                            // Here only U+4E00–U+9FA5 goes through GB2312; every other character,
-                            // double-byte ones included, is encoded as ASCII. No separators are
-                            // added between characters.
-                            if (reg.IsMatch(sendText[i].ToString()))
+                            // As in the Hex conversion, characters in U+4E00–U+9FA5, or taking two
+                            // bytes in the ANSI code page, use GB2312; all others use ASCII. No
+                            // separators are added between characters.
+                            if (reg.IsMatch(sendText[i].ToString()) || IsHanZi(sendText[i].ToString()))
                             {
                                 _temp += String2HexHelper.StringToHexString(sendText[i].ToString(), Encoding.GetEncoding("GB2312"));
                             }
@@ -434,9 +434,9 @@ namespace UtilityDiagnosticTool
                     {
                         str = str.Replace("\r\n", "");
                     }
-                    // The whole receive text is read back as hex and decoded as ASCII, not with
-                    // the ANSI code page that GetDataReceived uses for text.
-                    txt_receive.Text = String2HexHelper.HexStringToString(str, Encoding.ASCII);
+                    // The whole receive text is read back as hex and decoded with the ANSI code
+                    // page, as GetDataReceived does for text.
+                    txt_receive.Text = String2HexHelper.HexStringToString(str, Encoding.Default);
                 }
             }
         }
@@ -459,7 +459,7 @@ namespace UtilityDiagnosticTool
                     for (int i = 0; i < str.Length; i++)
                     {
                         Regex reg = new Regex("^[一-龥]$");
-                        if (reg.IsMatch(str[i].ToString()))
+                        if (reg.IsMatch(str[i].ToString()) || IsHanZi(str[i].ToString()))
                         {
                             _temp += String2HexHelper.StringToHexString(str[i].ToString(), Encoding.GetEncoding("GB2312")) + " ";
                         }

@@ -395,7 +395,7 @@ namespace UtilityDiagnosticTool
                     {
                         txt_Title2.Text = "打印机信息记录成功！";
 
-                        // txt_Ng_NO must hold digits. An empty field makes Convert.ToInt32 throw.
+                        // txt_Ng_NO holds digits; the submit refuses an empty field.
                         int NO = Convert.ToInt32(txt_Ng_NO.Text);
                         NO++;
                         txt_Ng_NO.Text = NO.ToString();
@@ -535,6 +535,15 @@ namespace UtilityDiagnosticTool
             if (string.IsNullOrWhiteSpace(txt_pur_lot.Text.Trim()))
             {
                 tip += "【制造批次】";
+            }
+            // The number and a shown quantity are read as integers for the record.
+            if (string.IsNullOrWhiteSpace(txt_Ng_NO.Text.Trim()))
+            {
+                tip += "【序号】";
+            }
+            if (txt_Ng_qty.Visibility == Visibility.Visible && string.IsNullOrWhiteSpace(txt_Ng_qty.Text.Trim()))
+            {
+                tip += "【不良数量】";
             }
 
             if (!string.IsNullOrWhiteSpace(tip))

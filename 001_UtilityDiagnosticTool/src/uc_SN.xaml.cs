@@ -1391,6 +1391,7 @@ namespace UtilityDiagnosticTool
             graphics.DrawString("the Labelife APP to", font, System.Drawing.Brushes.Black, new PointF(24, 690));
             graphics.DrawString("connect the printer", font, System.Drawing.Brushes.Black, new PointF(24, 720));
             graphics.Dispose();
+            font.Dispose();
             qrcodeBmp.Dispose();
 
             Bitmap saveBitmap = new Bitmap(bitmap.Height, bitmap.Width);
