@@ -80,28 +80,38 @@ namespace UtilityDiagnosticTool
                         {
 
                         }
-                                                                      //等待接收数据超时的时间（单位：毫秒）
-                        int getDataTime = 0;
-                        // Polls about 500 times at roughly 1 ms each for the first byte. The sleep
-                        // can last longer than 1 ms, so the real wait may be well above half a
-                        // second.
-                        while (serialPort.BytesToRead == 0)
+                        byte[] ReadBuffer;
+                        try
                         {
-                            getDataTime++;
-                            System.Threading.Thread.Sleep(1);
-                            if (getDataTime >= 500)
+                                                                          //等待接收数据超时的时间（单位：毫秒）
+                            int getDataTime = 0;
+                            // Polls about 500 times at roughly 1 ms each for the first byte. The sleep
+                            // can last longer than 1 ms, so the real wait may be well above half a
+                            // second.
+                            while (serialPort.BytesToRead == 0)
                             {
-                                break;
+                                getDataTime++;
+                                System.Threading.Thread.Sleep(1);
+                                if (getDataTime >= 500)
+                                {
+                                    break;
+                                }
                             }
+                            // Gives the rest of the reply time to arrive after the first byte, since
+                            // only bytes already buffered are read below.
+                            System.Threading.Thread.Sleep(50);
+                            getDataTime = 0;
+                            // Reads only what has arrived; with no reply this is a zero-length read
+                            // and res is empty.
+                            ReadBuffer = new byte[serialPort.BytesToRead];
+                            serialPort.Read(ReadBuffer, 0, ReadBuffer.Length);
                         }
-                        // Gives the rest of the reply time to arrive after the first byte, since
-                        // only bytes already buffered are read below.
-                        System.Threading.Thread.Sleep(50);
-                        getDataTime = 0;
-                        // Reads only what has arrived; with no reply this is a zero-length read
-                        // and res is empty.
-                        byte[] ReadBuffer = new byte[serialPort.BytesToRead];
-                        serialPort.Read(ReadBuffer, 0, ReadBuffer.Length);
+                        catch (Exception)
+                        {
+                            // A device that errors or is removed while probed is closed and skipped.
+                            serialPort.Close();
+                            continue;
+                        }
                         string res = Encoding.Default.GetString(ReadBuffer);
                         System.Console.WriteLine(res);
                         if (!string.IsNullOrWhiteSpace(res))
@@ -272,6 +282,7 @@ namespace UtilityDiagnosticTool
                     }
                     catch (Exception)
                     {
+                        serialPort?.Close();
                     }
                     
                 }
