@@ -177,21 +177,32 @@ namespace UtilityDiagnosticTool
                         bcheckPort = false;
                     }
 
-                    //等待接收数据超时的时间（单位：毫秒）
-                    int getDataTime = 0;
-                    while (serialPort.BytesToRead == 0)
+                    byte[] ReadBuffer;
+                    try
                     {
-                        getDataTime++;
-                        System.Threading.Thread.Sleep(1);
-                        if (getDataTime >= 500)
+                        //等待接收数据超时的时间（单位：毫秒）
+                        int getDataTime = 0;
+                        while (serialPort.BytesToRead == 0)
                         {
-                            break;
+                            getDataTime++;
+                            System.Threading.Thread.Sleep(1);
+                            if (getDataTime >= 500)
+                            {
+                                break;
+                            }
                         }
+                        System.Threading.Thread.Sleep(50);
+                        getDataTime = 0;
+                        ReadBuffer = new byte[serialPort.BytesToRead];
+                        serialPort.Read(ReadBuffer, 0, ReadBuffer.Length);
                     }
-                    System.Threading.Thread.Sleep(50);
-                    getDataTime = 0;
-                    byte[] ReadBuffer = new byte[serialPort.BytesToRead];
-                    serialPort.Read(ReadBuffer, 0, ReadBuffer.Length);
+                    catch (Exception)
+                    {
+                        // A device that errors or is removed while probed is closed and counts as not
+                        // connected.
+                        serialPort.Close();
+                        return false;
+                    }
                     string res = Encoding.Default.GetString(ReadBuffer);
                     System.Console.WriteLine(res);
                     if (!string.IsNullOrWhiteSpace(res))
