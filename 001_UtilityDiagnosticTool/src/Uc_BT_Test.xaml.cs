@@ -1,27 +1,16 @@
 using Aimo.PDF;
-using AimoSkin.Helper;
-using InTheHand.Net;
 using InTheHand.Net.Bluetooth;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Drawing;
 using System.IO;
-using System.Linq;
 using System.Text;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using System.Xml.Linq;
 using Tools.BLE;
-using Tools;
 using UtilityDiagnosticTool.Common.Model;
-using Aimo;
-using ZXing;
-using Aimo.USB;
-using static UtilityDiagnosticTool.CreaterQRCodeHelper;
-using System.Threading;
-using System.Runtime.CompilerServices;
 using Brushes = System.Windows.Media.Brushes;
 
 namespace UtilityDiagnosticTool

@@ -1,17 +1,12 @@
 using System;
-using System.CodeDom;
-using System.CodeDom.Compiler;
 using System.Collections.Generic;
-using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Documents;
 using System.Windows.Input;
-using UtilityDiagnosticTool.Common;
 using UtilityDiagnosticTool.Common.Model;
 
 namespace UtilityDiagnosticTool
