@@ -72,7 +72,7 @@ namespace UtilityDiagnosticTool
                 // whether or not StartTest runs on the UI thread. The checkbox states are copied
                 // into locals for the steps below.
                 this.Dispatcher.Invoke(
-                        (Action)(() =>
+                        () =>
                         {
                             txtOutText.Text += "测试开始：" + System.Environment.NewLine;  
                             txtOutText.Text += "打印机信息：" + System.Environment.NewLine + "打印机SN：" + printerInfoModel.printerSN + System.Environment.NewLine + "打印机固件版本：" + printerInfoModel.version + System.Environment.NewLine;
@@ -100,7 +100,7 @@ namespace UtilityDiagnosticTool
 
                             bSystemBT = (bool)cb_SystemBT.IsChecked;
                             bLearn = (bool)cb_Learn.IsChecked;
-                        })
+                        }
                     );
                 RefreshControl.DoEvents();
 
@@ -131,11 +131,11 @@ namespace UtilityDiagnosticTool
                     if ((bleModel != null && !string.IsNullOrWhiteSpace(bleModel.testBoxName)) | bSystemBT)
                     {
                         this.Dispatcher.Invoke(
-                            (Action)(() =>
+                            () =>
                             {
                                 txtOutText.Text += "蓝牙模块测试测试开始*************************************" + System.Environment.NewLine;
                                 RefreshControl.DoEvents();
-                            })
+                            }
                         );
                         if (bSystemBT)
                         {
@@ -156,25 +156,25 @@ namespace UtilityDiagnosticTool
                     if (bleModel != null && bleModel.bBLEOK || bBleResult)
                     {
                         this.Dispatcher.Invoke(
-                                (Action)(() =>
+                                () =>
                                 {
                                     txtOutText.Text += "蓝牙模块测试：OK" + System.Environment.NewLine;
                                     txtOutText.Foreground = Brushes.DodgerBlue;
                                     // Dispatcher.Invoke is synchronous, so IsBleResukt is set
                                     // before the check below reads it.
                                     IsBleResukt = true;
-                                })
+                                }
                             );
                     }
                     else
                     {
                         this.Dispatcher.Invoke(
-                                (Action)(() =>
+                                () =>
                                 {
                                     txtOutText.Text += "蓝牙模块测试：NG" + System.Environment.NewLine;
                                     txtOutText.Foreground = Brushes.Red;
                                     IsBleResukt = false;
-                                })
+                                }
                             );
                     }
                 }
@@ -227,10 +227,10 @@ namespace UtilityDiagnosticTool
 
             sw.Stop();
             this.Dispatcher.Invoke(
-                (Action)(() =>
+                () =>
                 {
                     txtOutText.Text += "本次测试花费时长：" + sw.Elapsed.ToString() + System.Environment.NewLine;
-                })
+                }
             );
         }
 
@@ -250,11 +250,11 @@ namespace UtilityDiagnosticTool
             else
             {
                 this.Dispatcher.Invoke(
-                        (Action)(() =>
+                        () =>
                         {
                             txtOutText.Text += "未找到PDF样张文件" + System.Environment.NewLine;
                             txtOutText.Foreground = Brushes.Red;
-                        })
+                        }
                     );
             }
             return null;
@@ -269,7 +269,7 @@ namespace UtilityDiagnosticTool
             // multiple of 8 and the image is centred in the padding. For example, 801 px becomes
             // 808, and LeftX = Round(7 / 2) = 4 (decimal Math.Round rounds halves to even).
             decimal Width = Math.Ceiling(Convert.ToDecimal(pdfImage.Width) / 8) * 8;
-            decimal LeftX = Math.Round(((decimal)Width - (decimal)pdfImage.Width) / 2, 0);
+            decimal LeftX = Math.Round((Width - pdfImage.Width) / 2, 0);
             Bitmap templateBmp = new Bitmap(Convert.ToInt32(Width), pdfImage.Height);
             Graphics Graphics = Graphics.FromImage(templateBmp);
             Graphics.Clear(System.Drawing.Color.White); //清空画布 
@@ -326,10 +326,10 @@ namespace UtilityDiagnosticTool
 
             int paper = 0;
             this.Dispatcher.Invoke(
-                        (Action)(() =>
+                        () =>
                         {
                             paper = com_PaperType.SelectedIndex;
-                        })
+                        }
                     );
 
             string strTscSetup = "";
@@ -499,11 +499,11 @@ namespace UtilityDiagnosticTool
             if (bConnection)
             {
                 this.Dispatcher.Invoke(
-                    (Action)(() =>
+                    () =>
                     {
                         txtOutText.Text += "开始连接打印机蓝牙" + System.Environment.NewLine;
                         txtOutText.Foreground = Brushes.DodgerBlue;
-                    })
+                    }
                 );
                 RefreshControl.DoEvents();
                 // .Result blocks the calling thread until Init finishes.
@@ -511,15 +511,15 @@ namespace UtilityDiagnosticTool
                 if (init)
                 {
                     this.Dispatcher.Invoke(
-                            (Action)(() =>
+                            () =>
                             {
                                 txtOutText.Text += "连接打印机蓝牙：OK" + System.Environment.NewLine;
                                 txtOutText.Foreground = Brushes.DodgerBlue;
-                            })
+                            }
                   );
                     RefreshControl.DoEvents();
                    
-                    byte[] bytes = new byte[] { (byte)0x53, (byte)0x53, (byte)0x53, (byte)0x47, (byte)0x45, (byte)0x54, (byte)0x53, (byte)0x4E, (byte)0x0D, (byte)0x0A };
+                    byte[] bytes = new byte[] { 0x53, 0x53, 0x53, 0x47, 0x45, 0x54, 0x53, 0x4E, 0x0D, 0x0A };
                     // The command is sent up to three times, and each send waits up to 3000 ms for
                     // a reply before the next attempt.
                     for (int i = 0; i < 3; i++)
@@ -533,11 +533,11 @@ namespace UtilityDiagnosticTool
                     if (!bBleResult)
                     {
                         this.Dispatcher.Invoke(
-                                                  (Action)(() =>
+                                                  () =>
                                                   {
                                                       txtOutText.Text += "连接打印机蓝牙：NG" + System.Environment.NewLine;
                                                       txtOutText.Foreground = Brushes.Red;
-                                                  })
+                                                  }
                                               );
                         RefreshControl.DoEvents();
                         bResult = false;
@@ -554,11 +554,11 @@ namespace UtilityDiagnosticTool
                 {
                     btConnection.Dispose();
                     this.Dispatcher.Invoke(
-                                             (Action)(() =>
+                                             () =>
                                              {
                                                  txtOutText.Text += "连接打印机蓝牙：NG" + System.Environment.NewLine;
                                                  txtOutText.Foreground = Brushes.Red;
-                                             })
+                                             }
                                          );
                  
                     RefreshControl.DoEvents();
@@ -569,11 +569,11 @@ namespace UtilityDiagnosticTool
             {
                 btConnection.Dispose();
                 this.Dispatcher.Invoke(
-                                         (Action)(() =>
+                                         () =>
                                          {
                                              txtOutText.Text += "未找到电脑蓝牙支持：NG" + System.Environment.NewLine;
                                              txtOutText.Foreground = Brushes.Red;
-                                         })
+                                         }
                                      );
                 RefreshControl.DoEvents();
                 bResult = false;
@@ -614,10 +614,10 @@ namespace UtilityDiagnosticTool
         private void BtConnection_OnDisconnected(object sender, EventArgs e)
         {
             this.Dispatcher.Invoke(
-                                    (Action)(() =>
+                                    () =>
                                     {
                                         txtOutText.Text += "蓝牙已断开" + System.Environment.NewLine;
-                                    })
+                                    }
                                 );
 
             RefreshControl.DoEvents();
@@ -635,10 +635,10 @@ namespace UtilityDiagnosticTool
                     string sn = Encoding.Default.GetString(data);
                 
                     this.Dispatcher.Invoke(
-                    (Action)(() =>
+                    () =>
                     {
                         txtOutText.Text += "通过蓝牙获取SN：" + sn + System.Environment.NewLine;
-                    })
+                    }
                 );
                     RefreshControl.DoEvents();
 
@@ -651,7 +651,7 @@ namespace UtilityDiagnosticTool
         private void SerialPortHelper_TransfEventWriter(string data, bool bRed)
         {
             this.Dispatcher.Invoke(
-                    (Action)(() =>
+                    () =>
                     {
                         txtOutText.Text += data + System.Environment.NewLine;
                         if (bRed)
@@ -665,7 +665,7 @@ namespace UtilityDiagnosticTool
                         }
 
                         RefreshControl.DoEvents();
-                    })
+                    }
                 );
         }
 
@@ -675,7 +675,7 @@ namespace UtilityDiagnosticTool
         private void btn_StartTest_Click(object sender, RoutedEventArgs e)
         {
             //发送给打印机
-                TransfEventWriterBT(Command.SSSGETMAC, new byte[] { (byte)0x53, (byte)0x53, (byte)0x53, (byte)0x47, (byte)0x45, (byte)0x54, (byte)0x4D, (byte)0x41, (byte)0x43, (byte)0x0D, (byte)0x0A }, 0, (bool)cb_Learn.IsChecked);
+                TransfEventWriterBT(Command.SSSGETMAC, new byte[] { 0x53, 0x53, 0x53, 0x47, 0x45, 0x54, 0x4D, 0x41, 0x43, 0x0D, 0x0A }, 0, (bool)cb_Learn.IsChecked);
         }
 
         /// <summary>
@@ -704,12 +704,12 @@ namespace UtilityDiagnosticTool
                 }
 
                 this.Dispatcher.Invoke(
-                        (Action)(() =>
+                        () =>
                         {
                             txtOutText.Text += "测试盒子名称：" + bleModel.testBoxName + System.Environment.NewLine;
                             txtOutText.Text += "测试盒子端口号：" + bleModel.testBoxCom + System.Environment.NewLine;
                             txtOutText.Foreground = Brushes.DodgerBlue;
-                        })
+                        }
                     );
             }
             else
@@ -718,11 +718,11 @@ namespace UtilityDiagnosticTool
                 // NG.
                 bleModel = null;
                 this.Dispatcher.Invoke(
-                        (Action)(() =>
+                        () =>
                         {
                             txtOutText.Text += "没有找到测试盒子com" + System.Environment.NewLine;
                             txtOutText.Foreground = Brushes.Red;
-                        })
+                        }
                     );
             }
             RefreshControl.DoEvents();
@@ -741,11 +741,11 @@ namespace UtilityDiagnosticTool
         public void ShowText(string msg)
         {
             this.Dispatcher.Invoke(
-                        (Action)(() =>
+                        () =>
                         {
                             txtOutText.Text += msg + System.Environment.NewLine;
                             RefreshControl.DoEvents();
-                        }));
+                        });
         }
 
         /// <summary>
@@ -778,10 +778,10 @@ namespace UtilityDiagnosticTool
 
             int paper = 0;
             this.Dispatcher.Invoke(
-                     (Action)(() =>
+                     () =>
                      {
                          paper = com_PaperType.SelectedIndex;
-                     }));
+                     });
 
             int dpi = 200;
 
@@ -833,7 +833,7 @@ namespace UtilityDiagnosticTool
                 {
                     // Renders page 0 of the sample into the "pdf" folder as PNG. The file is then
                     // read back from disk, not from memory.
-                    pR.RenderPage(pdfFilepath, (float)dpi, pageCount);
+                    pR.RenderPage(pdfFilepath, dpi, pageCount);
                     pageCount += pR.PageCount;
                 }
             }
@@ -855,22 +855,22 @@ namespace UtilityDiagnosticTool
                 else
                 {
                     this.Dispatcher.Invoke(
-                       (Action)(() =>
+                       () =>
                        {
                            txtOutText.Text += "未找到样张图片。" + System.Environment.NewLine;
                            txtOutText.Foreground = Brushes.Red;
-                       })
+                       }
                    );
                 }
             }
             else
             {
                 this.Dispatcher.Invoke(
-                    (Action)(() =>
+                    () =>
                     {
                         txtOutText.Text += "未找到样张文件存放文件夹。" + System.Environment.NewLine;
                         txtOutText.Foreground = Brushes.Red;
-                    })
+                    }
                 );
             }
             if (!string.IsNullOrWhiteSpace(PngName))
@@ -897,10 +897,10 @@ namespace UtilityDiagnosticTool
 
             int paper = 0;
             this.Dispatcher.Invoke(
-                    (Action)(() =>
+                    () =>
                     {
                         paper = com_PaperType.SelectedIndex;
-                    }));
+                    });
 
             int dpi = 203;
             if (_printerInfoModel != null)

@@ -216,7 +216,7 @@ namespace UtilityDiagnosticTool
                 else if ((bool)rb_receiveText.IsChecked)                             //以Ansi接收
                 {
                     // On .NET Framework, Encoding.Default is the system ANSI code page.
-                    str = Encoding.Default.GetString(data.ToArray());
+                    str = Encoding.Default.GetString(data);
                 }
                 txt_receive.Text += str;
                 txt_receive.ScrollToEnd();
@@ -342,7 +342,7 @@ namespace UtilityDiagnosticTool
                 TextBox itemTextBox = curTab.Content as TextBox;
                 if (itemTextBox != null)
                 {
-                    string sendText = itemTextBox.Text.ToString();//获取发送框文本
+                    string sendText = itemTextBox.Text;//获取发送框文本
 
                     if (rb_sendHex.IsChecked.Value)     //如果为 Hex 发送
                     {

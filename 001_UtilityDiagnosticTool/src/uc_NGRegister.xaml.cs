@@ -315,7 +315,7 @@ namespace UtilityDiagnosticTool
 
                     // The number is refreshed first, so the QR carries the next one. A stored
                     // pur_lot_no of 12 gives the suffix "013".
-                    string strUrl = "api.vendor.example/wx/v?mac=" + txt_pur_lot.Text + "_" + txt_Ng_NO.Text.ToString().PadLeft(3, '0');
+                    string strUrl = "api.vendor.example/wx/v?mac=" + txt_pur_lot.Text + "_" + txt_Ng_NO.Text.PadLeft(3, '0');
                     CreaterQRCodeHelper ch = new CreaterQRCodeHelper();
                     int width = 256;
                     var bitmap = ch.Create2DCode(strUrl, "0", "2", width, width);
@@ -345,7 +345,7 @@ namespace UtilityDiagnosticTool
                 {
                     // Next number = last stored pur_lot_no + 1. With no row for the lot, numbering
                     // restarts at 1.
-                    int NO = Convert.ToInt32(maintenanceModel.pur_lot_no);
+                    int NO = maintenanceModel.pur_lot_no;
                     NO++;
                     txt_Ng_NO.Text = NO.ToString();
                 }
@@ -574,7 +574,7 @@ namespace UtilityDiagnosticTool
                     // With no usable MAC the unit key becomes lot + "_" + number padded to three
                     // digits, e.g. lot "S100_2" and number "7" give "S100_2_007". PadLeft never
                     // truncates, so "1234" stays "1234".
-                    _printInfoModel.macAddress = txt_pur_lot.Text + "_" + txt_Ng_NO.Text.ToString().PadLeft(3, '0');
+                    _printInfoModel.macAddress = txt_pur_lot.Text + "_" + txt_Ng_NO.Text.PadLeft(3, '0');
                 }
 
                 // This full text is stored as the record's mac, while the bare key is stored as
@@ -785,7 +785,7 @@ namespace UtilityDiagnosticTool
                 SelectInfoByPurLot();
 
                 // The number is refreshed before the key is built, so the QR shows the next one.
-                FH = "api.vendor.example/wx/v?mac=" + txt_pur_lot.Text + "_" + txt_Ng_NO.Text.ToString().PadLeft(3, '0');
+                FH = "api.vendor.example/wx/v?mac=" + txt_pur_lot.Text + "_" + txt_Ng_NO.Text.PadLeft(3, '0');
             }
 
             if (_printInfoModel == null)
@@ -797,7 +797,7 @@ namespace UtilityDiagnosticTool
             _printInfoModel.version = "";
             // With an empty lot the key is just "_" plus the number, e.g. "_001". Submit rejects
             // an empty lot.
-            _printInfoModel.macAddress = txt_pur_lot.Text + "_" + txt_Ng_NO.Text.ToString().PadLeft(3, '0');
+            _printInfoModel.macAddress = txt_pur_lot.Text + "_" + txt_Ng_NO.Text.PadLeft(3, '0');
 
             if (!string.IsNullOrWhiteSpace(FH))
             {
