@@ -14,8 +14,7 @@ namespace UtilityDiagnosticTool
         /// </summary>
         public void ConnectNet(string host, byte[] data, int port = 9100)
         {
-            IPEndPoint ipep;                                     //IP端口
-            ipep = new IPEndPoint(IPAddress.Parse(host), port);  //創建IP,端口
+            IPEndPoint ipep = new IPEndPoint(IPAddress.Parse(host), port);  //創建IP,端口
             // The using block also closes the socket when connecting, sending or receiving throws.
             using (Socket server = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp))       //聲明一個Socket(客戶端、IP類型、字節流、TCP協議)
             {

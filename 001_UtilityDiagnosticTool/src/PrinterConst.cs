@@ -35,7 +35,7 @@ namespace UtilityDiagnosticTool
         public static List<PrinterInfoModel> GetPrinterInfo_T()
         {
 
-            List<PrinterInfoModel> Models = new List<PrinterInfoModel>()
+            return new List<PrinterInfoModel>()
                 {
                     new PrinterInfoModel(){ printerName= "CT200-BT",T_sample01 = "TEST 01_200.prn",T_sample02="TEST 02_200.prn"},
                     new PrinterInfoModel(){ printerName= "CT200",T_sample01 = "TEST 01_200.prn",T_sample02="TEST 02_200.prn"},
@@ -59,8 +59,6 @@ namespace UtilityDiagnosticTool
                     new PrinterInfoModel(){ printerName= "T420",T_sample01 = "TEST 01_300.prn",T_sample02="TEST 02 -300.prn"},
                     new PrinterInfoModel(){ printerName= "T460",T_sample01 = "TEST 01_300.prn",T_sample02="TEST 02 -300.prn"},
                 };
-
-            return Models;
 
         }
 

@@ -70,8 +70,7 @@ namespace UtilityDiagnosticTool
                     // failing the whole scan.
                     if (serialPort.IsOpen)
                     {
-                        byte[] WriteBuffer = null;
-                        WriteBuffer = String2HexHelper.strToToHexByte(String2HexHelper.StringToHexString("SSSGETTYPE", Encoding.ASCII) + "0D0A");
+                        byte[] WriteBuffer = String2HexHelper.strToToHexByte(String2HexHelper.StringToHexString("SSSGETTYPE", Encoding.ASCII) + "0D0A");
                         try
                         {
                             serialPort.Write(WriteBuffer, 0, WriteBuffer.Length);
@@ -166,8 +165,7 @@ namespace UtilityDiagnosticTool
                 }
                 if (serialPort.IsOpen)
                 {
-                    byte[] WriteBuffer = null;
-                    WriteBuffer = String2HexHelper.strToToHexByte(String2HexHelper.StringToHexString("SSSGETTYPE", Encoding.ASCII) + "0D0A");
+                    byte[] WriteBuffer = String2HexHelper.strToToHexByte(String2HexHelper.StringToHexString("SSSGETTYPE", Encoding.ASCII) + "0D0A");
                     try
                     {
                         serialPort.Write(WriteBuffer, 0, WriteBuffer.Length);
@@ -645,8 +643,7 @@ namespace UtilityDiagnosticTool
         /// </summary>
         private void SetWorkMode()
         {
-            byte[] vlist;
-            vlist = strToToHexByte(GetATCommand("AT+WORKMODE=3") + "0D0A");
+            byte[] vlist = strToToHexByte(GetATCommand("AT+WORKMODE=3") + "0D0A");
             try
             {
                 if (serialPort != null && serialPort.IsOpen)
@@ -693,8 +690,7 @@ namespace UtilityDiagnosticTool
             byteSourceSP.Clear();
             bReadFinish = false;
             iWaitTime = 2000;
-            byte[] vlist;
-            vlist = strToToHexByte(GetATCommand("AT+INQUIRY=5,10") + "0D0A");
+            byte[] vlist = strToToHexByte(GetATCommand("AT+INQUIRY=5,10") + "0D0A");
             try
             {
                 if (serialPort != null && serialPort.IsOpen)
@@ -742,8 +738,7 @@ namespace UtilityDiagnosticTool
             byteSourceSP.Clear();
             bReadFinish = false;
             //0d0a
-            byte[] vlist;
-            vlist = strToToHexByte(GetATCommand("AT+BTCONNADDR=" + printerMac)+"0D0A");
+            byte[] vlist = strToToHexByte(GetATCommand("AT+BTCONNADDR=" + printerMac)+"0D0A");
             try
             {
                 if (serialPort != null && serialPort.IsOpen)
@@ -801,8 +796,7 @@ namespace UtilityDiagnosticTool
             testBoxDataReceived = "";
             byteSourceSP.Clear();
             System.Threading.Thread.Sleep(1000);
-            byte[] vlist;
-            vlist = strToToHexByte(GetATCommand("AT+SEND=535353474554534e0d0a")+"0D0A");
+            byte[] vlist = strToToHexByte(GetATCommand("AT+SEND=535353474554534e0d0a")+"0D0A");
             iWaitTime = 100;
             try
             {
@@ -838,8 +832,7 @@ namespace UtilityDiagnosticTool
             testBoxDataReceived = "";
             byteSourceSP.Clear();
             bReadFinish = false;
-            byte[] vlist;
-            vlist = strToToHexByte(GetATCommand("AT+DISC")+"0D0A");
+            byte[] vlist = strToToHexByte(GetATCommand("AT+DISC")+"0D0A");
 
             iWaitTime = 100;
             try

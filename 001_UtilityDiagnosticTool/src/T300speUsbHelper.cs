@@ -58,8 +58,7 @@ namespace UtilityDiagnosticTool
             {
                 foreach (var obj in usbModeDevices)
                 {
-                    PrinterInfoModel printerInfoModel = new PrinterInfoModel(obj);
-                    list.Add(printerInfoModel);
+                    list.Add(new PrinterInfoModel(obj));
                 }
             }
             return list;

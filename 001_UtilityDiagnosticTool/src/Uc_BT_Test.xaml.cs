@@ -244,8 +244,7 @@ namespace UtilityDiagnosticTool
             if (System.IO.File.Exists(pdfPath))
             {
                 PdfConvert convert = new PdfConvert();
-                var img = convert.ReadPdf(pdfPath);
-                return img;
+                return convert.ReadPdf(pdfPath);
             }
             else
             {
@@ -683,8 +682,6 @@ namespace UtilityDiagnosticTool
         /// </summary>
         private string CheckTestBox()
         {
-            string strMessage = "";
-
             Dictionary<string, string> ComDics = null;
             // The serial ports are queried only when no model exists yet. With several boxes, the
             // last dictionary entry wins.
@@ -727,7 +724,7 @@ namespace UtilityDiagnosticTool
             }
             RefreshControl.DoEvents();
             // Always returns an empty string; the results go to bleModel and the output box.
-            return strMessage;
+            return "";
         }
 
         private void TextBox_PreviewTextInput(object sender, TextCompositionEventArgs e)

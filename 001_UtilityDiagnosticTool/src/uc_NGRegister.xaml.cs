@@ -456,7 +456,7 @@ namespace UtilityDiagnosticTool
 
         private PrinterMaintenanceModel GetPrinterMaintenanceModel(PrinterInfoModel printInfoModel, string qrCodeText)
         {
-            PrinterMaintenanceModel pmModel = new PrinterMaintenanceModel
+            return new PrinterMaintenanceModel
             {
                 id = System.Guid.NewGuid().ToString(),
                 sheet_date = DateTime.Now,
@@ -471,8 +471,6 @@ namespace UtilityDiagnosticTool
                 pur_lot_no = Convert.ToInt32(txt_Ng_NO.Text),
                 isQC = cb_QC.IsChecked.Value ? "1" : "0"
             };
-
-            return pmModel;
         }
 
         private void TextBox_PreviewTextInput(object sender, TextCompositionEventArgs e)

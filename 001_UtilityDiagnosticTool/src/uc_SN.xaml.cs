@@ -724,7 +724,6 @@ namespace UtilityDiagnosticTool
             // Returns 1 to go on, 0 when the operator will swap printers and the record is
             // retried, and -1 to stop. bUnify true skips the model check. The model check uses
             // Contains, so the four-character prefix may match anywhere in sn.
-            int iReVal = 1;
             string oldSN = printerInfoModel.printerSN;
 
             if (!string.IsNullOrWhiteSpace(oldSN))
@@ -734,11 +733,11 @@ namespace UtilityDiagnosticTool
                 {
                     if (MessageBox.Show("  打印机机型与制造批号不一致！请连接对应机型！确认是否继续？ 确定，请先更换打印机，程序自动进入设置；取消，设置即将中止", "提示", MessageBoxButton.OKCancel, MessageBoxImage.Question) == MessageBoxResult.OK)
                     {
-                        return iReVal = 0;
+                        return 0;
                     }
                     else
                     {
-                        return iReVal = -1;
+                        return -1;
                     }
                 }
 
@@ -748,16 +747,16 @@ namespace UtilityDiagnosticTool
                 {
                     if (MessageBox.Show(" 打印机SN号已属于本制造批次！确认是否继续？ 确定，请先更换打印机，程序自动进入设置；取消，设置即将中止", "提示", MessageBoxButton.OKCancel, MessageBoxImage.Question) == MessageBoxResult.OK)
                     {
-                        return iReVal = 0;
+                        return 0;
                     }
                     else
                     {
-                        return iReVal = -1;
+                        return -1;
                     }
                 }
             }
 
-            return iReVal;
+            return 1;
         }
 
         private void btn_InputSetSN_Click(object sender, RoutedEventArgs e)
@@ -815,7 +814,7 @@ namespace UtilityDiagnosticTool
                         {
                             byte[] resArr_MAC = new byte[] { 0x53, 0x53, 0x53, 0x47, 0x45, 0x54, 0x4D, 0x41, 0x43, 0x0D, 0x0A };     //SSSGETMAC
                             SnParameter paraSN_Read = new SnParameter { data = resArr_MAC, command = Command.SSSGETMAC, erpSN = "", bIsLJ = true, version = resultVersion};
-                            int iValue = TransfEventWriter.Invoke(paraSN_Read);
+                            TransfEventWriter.Invoke(paraSN_Read);
                         }
                     }
                 }
@@ -1077,9 +1076,6 @@ namespace UtilityDiagnosticTool
                     left_15 = 428;
                 }
 
-                int[] param1 = new int[10465];
-                int[] param2 = new int[10465];
-
                 string viaPID = "2D37";
                 string viaMID = "B374";
 
@@ -1170,7 +1166,6 @@ namespace UtilityDiagnosticTool
         {
             try
             {
-                bool isInit = true;
                 string viaPID = "2D37";
                 string viaMID = "B374";
 
@@ -1181,7 +1176,7 @@ namespace UtilityDiagnosticTool
                     return false;
                 }
 
-                return isInit;
+                return true;
             }
             catch (Exception)
             {
@@ -1220,7 +1215,7 @@ namespace UtilityDiagnosticTool
 
             if (cb_PrinterType.SelectedIndex == 0)
             {
-                var tsclib = TSCLIB_DLL.openport("Zenpert 4T300");
+                TSCLIB_DLL.openport("Zenpert 4T300");
                 TSCLIB_DLL.setup("100", "12", "4", "15", "0", "2", "0");
                 TSCLIB_DLL.clearbuffer();
                 TSCLIB_DLL.windowsfont(210, 55, 40, 0, 2, 0, "Simsun", mac);
@@ -1230,7 +1225,7 @@ namespace UtilityDiagnosticTool
             }
             else if (cb_PrinterType.SelectedIndex == 1)
             {
-                var tsclib = TSCLIB_DLL.openport("TSC TE344");
+                TSCLIB_DLL.openport("TSC TE344");
                 TSCLIB_DLL.clearbuffer();
                 TSCLIB_DLL.sendcommand("SIZE 70mm,12mm ");                               //标签尺寸:这个参数表示打印纸的尺寸，可以躲过最后一张打印纸
                 TSCLIB_DLL.sendcommand("GAP 2mm,0mm ");                                   //垂直缝隙尺寸:这个参数是针对有缝隙的标签纸
@@ -1263,9 +1258,6 @@ namespace UtilityDiagnosticTool
                     left_5 = 18;
                     left_15 = 428;
                 }
-
-                int[] param1 = new int[10465];
-                int[] param2 = new int[10465];
 
                 string viaPID = "2D37";
                 string viaMID = "B374";
@@ -1684,7 +1676,6 @@ namespace UtilityDiagnosticTool
             g.DrawImage(pdfImage, 0, 0, pdfImage.Width, pdfImage.Height);
             g.Dispose();
 
-            int iTemBitHigh = temBit.Height;
             byte[] resArr = PrinterWork.QuinPrintDll.GetQuinTSPLPrintData(temBit, 0, 148, 0);
 
             // Wrapped in a 102×152 mm job: header, raster from GetQuinTSPLPrintData, CRLF,

@@ -13,8 +13,7 @@ namespace UtilityDiagnosticTool.Common.Dal
         internal DataTable SelectAll()
         {
             string sql = "select * from tb_mac_wip order by datetime asc ";
-            DataTable dtu = SQLHelper.QueryDataTable("jalvarix", sql, null, CommandType.Text);
-            return dtu;
+            return SQLHelper.QueryDataTable("jalvarix", sql, null, CommandType.Text);
         }
 
         internal int UpdateByID(MacWipModel macWipModel)
@@ -56,8 +55,7 @@ namespace UtilityDiagnosticTool.Common.Dal
             SqlParameter[] paras = new SqlParameter[] {
                                                         new SqlParameter("@mac", mac)
                                                       };
-            DataTable dtprint = SQLHelper.QueryDataTable("jalvarix", sql, paras, CommandType.Text);
-            return dtprint;
+            return SQLHelper.QueryDataTable("jalvarix", sql, paras, CommandType.Text);
         }
     }
 }

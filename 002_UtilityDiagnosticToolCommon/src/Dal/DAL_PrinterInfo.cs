@@ -15,8 +15,7 @@ namespace UtilityDiagnosticTool.Common.Dal
             // property names, and wifi_support_flag keeps its own name.
             string sql = "select t.internal_model as 'printerName',t.external_model as 'printerNameEx',t.series as 'printerSeries',t.serial_number as 'printerSN',t.printer_dpi as 'dpi',t.support_flag as 'bUDT',t.blue_support_flag as 'bBluetooth',t.usb_support_flag as 'bUSB',t.wifi_support_flag FROM tb_sn_rule  t where t.support_flag='1' order by t.serial_number asc  ";
             SqlParameter[] paras = new SqlParameter[] { };
-            DataTable dtprin = SQLHelper.QueryDataTable("jalvarix", sql, paras, CommandType.Text);
-            return dtprin;
+            return SQLHelper.QueryDataTable("jalvarix", sql, paras, CommandType.Text);
         }
     }
 }

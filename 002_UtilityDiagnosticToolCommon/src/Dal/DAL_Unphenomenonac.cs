@@ -24,8 +24,7 @@ namespace UtilityDiagnosticTool.Common.Dal
             // The sort uses the column's own type, so text codes sort as text.
             sql += " ORDER BY unphenomenonac_no asc ";
 
-            DataTable dtu = SQLHelper.QueryDataTable("jalvarix", sql, null, CommandType.Text);
-            return dtu;
+            return SQLHelper.QueryDataTable("jalvarix", sql, null, CommandType.Text);
         }
     }
 }

@@ -20,8 +20,7 @@ namespace UtilityDiagnosticTool.Common.Dal
             SqlParameter[] paras = new SqlParameter[] {
                                                         new SqlParameter("@pur_lot", pur_lot)
                                                       };
-            DataTable dtu = SQLHelper.QueryDataTable("jalvarix", sql, paras, CommandType.Text);
-            return dtu;
+            return SQLHelper.QueryDataTable("jalvarix", sql, paras, CommandType.Text);
         }
 
         internal DataTable SelectPcbaByPur_lot(string pur_lot)
@@ -32,8 +31,7 @@ namespace UtilityDiagnosticTool.Common.Dal
             SqlParameter[] paras = new SqlParameter[] {
                                                         new SqlParameter("@pur_lot", pur_lot)
                                                       };
-            DataTable dtu = SQLHelper.QueryDataTable("jalvarix", sql, paras, CommandType.Text);
-            return dtu;
+            return SQLHelper.QueryDataTable("jalvarix", sql, paras, CommandType.Text);
         }
     }
 }

@@ -18,8 +18,7 @@ namespace UtilityDiagnosticTool.Common.Dal
             SqlParameter[] paras = new SqlParameter[] {
                                                         new SqlParameter("@pur_lot", pur_lot)
                                                       };
-            DataTable dtu = SQLHelper.QueryDataTable("jalvarix", sql, paras, CommandType.Text);
-            return dtu;
+            return SQLHelper.QueryDataTable("jalvarix", sql, paras, CommandType.Text);
         }
 
         internal int UpdateByID(string id, string isfinish, string mac, string version, string Original_serial_number)

@@ -14,8 +14,7 @@ namespace UtilityDiagnosticTool.Common.Dal
         {
             // Sorted oldest first by create_time.
             string sql = "select * from tb_firmware_version order by create_time asc ";
-            DataTable dtu = SQLHelper.QueryDataTable("jalvarix", sql, null, CommandType.Text);
-            return dtu;
+            return SQLHelper.QueryDataTable("jalvarix", sql, null, CommandType.Text);
         }
         /// <summary>
         /// ╠э╝ю╣╠╝■░Ц▒╛(Firmware)╨┬╚╦  act-tb-firmware-version
@@ -54,8 +53,7 @@ namespace UtilityDiagnosticTool.Common.Dal
                                                         new SqlParameter("@pur_lot", pur_lot),
                                                         new SqlParameter("@version1", version1)
                                                       };
-            DataTable dtprint = SQLHelper.QueryDataTable("jalvarix", sql, paras, CommandType.Text);
-            return dtprint;
+            return SQLHelper.QueryDataTable("jalvarix", sql, paras, CommandType.Text);
         }
     }
 }

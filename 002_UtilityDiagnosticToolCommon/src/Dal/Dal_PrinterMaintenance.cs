@@ -13,8 +13,7 @@ namespace UtilityDiagnosticTool.Common.Dal
         public DataTable SelectAll()
         {
             string sql = "select * from t_printer_maintenance order by sheet_date desc ";
-            DataTable dtu = SQLHelper.QueryDataTable("jalvarix", sql, null, CommandType.Text);
-            return dtu;
+            return SQLHelper.QueryDataTable("jalvarix", sql, null, CommandType.Text);
         }
 
         public int UpdateByID(PrinterMaintenanceModel printerMaintenanceModel)
@@ -55,8 +54,7 @@ namespace UtilityDiagnosticTool.Common.Dal
             SqlParameter[] paras = new SqlParameter[] {
                                                         new SqlParameter("@mac", mac)
                                                       };
-            DataTable dtprint = SQLHelper.QueryDataTable("jalvarix", sql, paras, CommandType.Text);
-            return dtprint;
+            return SQLHelper.QueryDataTable("jalvarix", sql, paras, CommandType.Text);
         }
 
 
@@ -67,8 +65,7 @@ namespace UtilityDiagnosticTool.Common.Dal
             SqlParameter[] paras = new SqlParameter[] {
                                                         new SqlParameter("@sheet_lot", sheet_lot)
                                                       };
-            DataTable dtprint = SQLHelper.QueryDataTable("jalvarix", sql, paras, CommandType.Text);
-            return dtprint;
+            return SQLHelper.QueryDataTable("jalvarix", sql, paras, CommandType.Text);
         }
 
         public DataTable SelectInfoTop1ByMac_QC(string mac)
@@ -78,8 +75,7 @@ namespace UtilityDiagnosticTool.Common.Dal
             SqlParameter[] paras = new SqlParameter[] {
                                                         new SqlParameter("@mac", mac)
                                                       };
-            DataTable dtprint = SQLHelper.QueryDataTable("jalvarix", sql, paras, CommandType.Text);
-            return dtprint;
+            return SQLHelper.QueryDataTable("jalvarix", sql, paras, CommandType.Text);
         }
 
         public int Insert_QC(PrinterMaintenanceModel printerMaintenanceModel)
@@ -111,8 +107,7 @@ namespace UtilityDiagnosticTool.Common.Dal
             SqlParameter[] paras = new SqlParameter[] {
                                                         new SqlParameter("@sheet_lot", sheet_lot)
                                                       };
-            DataTable dtprint = SQLHelperLANDETEC.QueryDataTable("LANDETEC2019", sql, paras, CommandType.Text);
-            return dtprint;
+            return SQLHelperLANDETEC.QueryDataTable("LANDETEC2019", sql, paras, CommandType.Text);
         }
     }
 }

@@ -22,8 +22,7 @@ namespace UtilityDiagnosticTool.Common.Dal
 
             sql += " ORDER BY unphenomenonac_no asc ";
 
-            DataTable dtu = SQLHelper.QueryDataTable("jalvarix", sql, null, CommandType.Text);
-            return dtu;
+            return SQLHelper.QueryDataTable("jalvarix", sql, null, CommandType.Text);
         }
     }
 }
