@@ -194,7 +194,7 @@ namespace UtilityDiagnosticTool
                     if (model != null && !string.IsNullOrWhiteSpace(model.type_name))
                     {
                         //B246D | 241 - BT | 344 - WF | 245 - BT | 249 - BT | 247 - WF | 248 - WF | 249 - WF
-                        if (model.type_name.Equals("B246D") || model.type_name.Equals("241-BT") || model.type_name.Equals("344-WF") ||
+                        if (model.type_name.Equals(PrinterConst.Name_B246D) || model.type_name.Equals("241-BT") || model.type_name.Equals("344-WF") ||
                             model.type_name.Equals("245-BT") || model.type_name.Equals("249-BT") || model.type_name.Equals("247-WF") ||
                             model.type_name.Equals("248-WF") || model.type_name.Equals("249-WF"))
                         {
@@ -700,7 +700,7 @@ namespace UtilityDiagnosticTool
                 resultVersion = iValue;
 
                 // Only these Q codes at firmware 619 or later switch to the SSSSETSN form.
-                if (Qm.Equals("Q100") || Qm.Equals("Q102") || Qm.Equals("Q103") || Qm.Equals("Q074") || Qm.Equals("Q084") || Qm.Equals("Q027") || Qm.Equals("Q085"))
+                if (Qm.Equals(PrinterConst.SN_Q100) || Qm.Equals(PrinterConst.SN_Q102) || Qm.Equals(PrinterConst.SN_Q103) || Qm.Equals(PrinterConst.SN_Q074) || Qm.Equals(PrinterConst.SN_Q084) || Qm.Equals(PrinterConst.SN_Q027) || Qm.Equals(PrinterConst.SN_Q085))
                 {
                     if (iValue >= 619)
                     {
