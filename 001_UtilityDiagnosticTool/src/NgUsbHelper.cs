@@ -45,7 +45,7 @@ namespace UtilityDiagnosticTool
             operateType = type;
 
             Func<int, List<PrinterInfoModel>> taskFun = GetPrinterInfoModel;
-            taskFun.BeginInvoke(type, new AsyncCallback(TaskesAWhileCompleted), taskFun);
+            taskFun.BeginInvoke(type, new AsyncCallback(TakesAWhileCompleted), taskFun);
         }
           
 
@@ -63,7 +63,7 @@ namespace UtilityDiagnosticTool
             return list;
         }
 
-        private void TaskesAWhileCompleted(IAsyncResult asyncResult)
+        private void TakesAWhileCompleted(IAsyncResult asyncResult)
         {
             if (asyncResult == null)
             {
@@ -169,7 +169,7 @@ namespace UtilityDiagnosticTool
         {
             // Blocks the calling thread, polling every 10 ms, until bRead is set or the timer sets
             // bWait after IntervalTime ms.
-            StarWaitTimer(IntervalTime);
+            StartWaitTimer(IntervalTime);
             while (!bRead && !bWait)
             {
                 Thread.Sleep(10);
@@ -197,7 +197,7 @@ namespace UtilityDiagnosticTool
         /// Creates a new one-shot timer on every call. AutoReset false makes it fire once after
         /// IntervalTime ms.
         /// </summary>
-        private void StarWaitTimer(int IntervalTime = 2000)
+        private void StartWaitTimer(int IntervalTime = 2000)
         {
             bWait = false;
             waitTimer = new System.Timers.Timer();

@@ -104,7 +104,7 @@ namespace UtilityDiagnosticTool
                     );
                 RefreshControl.DoEvents();
 
-                bool IsBleResukt = false;
+                bool IsBleResult = false;
                 if (IsTestBLE)
                 {
                     // A PC-radio result from an earlier run must not count for this one.
@@ -160,9 +160,9 @@ namespace UtilityDiagnosticTool
                                 {
                                     txtOutText.Text += "蓝牙模块测试：OK" + System.Environment.NewLine;
                                     txtOutText.Foreground = Brushes.DodgerBlue;
-                                    // Dispatcher.Invoke is synchronous, so IsBleResukt is set
+                                    // Dispatcher.Invoke is synchronous, so IsBleResult is set
                                     // before the check below reads it.
-                                    IsBleResukt = true;
+                                    IsBleResult = true;
                                 }
                             );
                     }
@@ -173,13 +173,13 @@ namespace UtilityDiagnosticTool
                                 {
                                     txtOutText.Text += "蓝牙模块测试：NG" + System.Environment.NewLine;
                                     txtOutText.Foreground = Brushes.Red;
-                                    IsBleResukt = false;
+                                    IsBleResult = false;
                                 }
                             );
                     }
                 }
                 //蓝牙功能正常，或是没有机器没有蓝牙
-                if ((IsTestBLE && IsBleResukt) || !IsTestBLE)
+                if ((IsTestBLE && IsBleResult) || !IsTestBLE)
                 {
                     // The first four characters of the SN are the lookup key into
                     // Global.printerInfoModels. An SN shorter than four characters, or a prefix
@@ -276,18 +276,18 @@ namespace UtilityDiagnosticTool
             Graphics.CompositingQuality = System.Drawing.Drawing2D.CompositingQuality.HighQuality;
             Graphics.DrawImage(pdfImage, Convert.ToInt32(LeftX), 0, pdfImage.Width, pdfImage.Height);
 
-            string addres = "";
+            string address = "";
             if (!string.IsNullOrWhiteSpace(macAddress))
             {
                 for (int i = 0; i < macAddress.Length; i++)
                 {
-                    addres += macAddress[i].ToString();
+                    address += macAddress[i].ToString();
                     // Puts a colon after every second character except the last one, so
                     // "3050604080E4" becomes "30:50:60:40:80:E4". The QR code and the printed text
                     // both use this form.
                     if (i % 2 != 0 && i != 0 && i != macAddress.Length - 1)
                     {
-                        addres += ":";
+                        address += ":";
                     }
                 }
 
@@ -297,7 +297,7 @@ namespace UtilityDiagnosticTool
                     QRWidth = Convert.ToInt32(QRWidth * 1.5);
                 }
                 CreaterQRCodeHelper createrQRCodeHelper = new CreaterQRCodeHelper();
-                var qrBitmap = createrQRCodeHelper.Create2DCode(addres, "0", "2", QRWidth, QRWidth);
+                var qrBitmap = createrQRCodeHelper.Create2DCode(address, "0", "2", QRWidth, QRWidth);
                 // Every dpi that GetSampleData2 can pass except 300 (148, 197, 198, 200) takes
                 // this branch, with the QR at fixed pixel positions and the address text just
                 // above it. At 300 dpi the QR is 300 px (200 × 1.5) and the font is 21 (14 × 1.5).
@@ -305,13 +305,13 @@ namespace UtilityDiagnosticTool
                 {
                     Graphics.DrawImage(qrBitmap, 560, 576, qrBitmap.Width, qrBitmap.Height);
                     System.Drawing.Font drawFont = new System.Drawing.Font("Arial", 14, System.Drawing.FontStyle.Regular);
-                    Graphics.DrawString(addres, drawFont, System.Drawing.Brushes.Black, new System.Drawing.PointF(570, 560));
+                    Graphics.DrawString(address, drawFont, System.Drawing.Brushes.Black, new System.Drawing.PointF(570, 560));
                 }
                 else
                 {
                     Graphics.DrawImage(qrBitmap, 840, 840, qrBitmap.Width, qrBitmap.Height);
                     System.Drawing.Font drawFont = new System.Drawing.Font("Arial", 21, System.Drawing.FontStyle.Regular);
-                    Graphics.DrawString(addres, drawFont, System.Drawing.Brushes.Black, new System.Drawing.PointF(855, 810));
+                    Graphics.DrawString(address, drawFont, System.Drawing.Brushes.Black, new System.Drawing.PointF(855, 810));
                 }
 
                 qrBitmap.Dispose();

@@ -137,10 +137,10 @@ namespace UtilityDiagnosticTool
                 {
                     if (element is Uc_unphenomenonac)
                     {
-                        Uc_unphenomenonac WrapPaneluc = element as Uc_unphenomenonac;
-                        if (WrapPaneluc != null)
+                        Uc_unphenomenonac ucUnphenomenonac = element as Uc_unphenomenonac;
+                        if (ucUnphenomenonac != null)
                         {
-                            WrapPanel panel = WrapPaneluc.FindName("wp_unphenomenonac1") as WrapPanel;
+                            WrapPanel panel = ucUnphenomenonac.FindName("wp_unphenomenonac1") as WrapPanel;
                             if (panel != null)
                             {
                                 foreach (UIElement p in panel.Children)
@@ -176,10 +176,10 @@ namespace UtilityDiagnosticTool
                 {
                     if (element is Uc_unphenomenonac)
                     {
-                        Uc_unphenomenonac WrapPaneluc = element as Uc_unphenomenonac;
-                        if (WrapPaneluc != null)
+                        Uc_unphenomenonac ucUnphenomenonac = element as Uc_unphenomenonac;
+                        if (ucUnphenomenonac != null)
                         {
-                            WrapPanel panel = WrapPaneluc.FindName("wp_unphenomenonac1") as WrapPanel;
+                            WrapPanel panel = ucUnphenomenonac.FindName("wp_unphenomenonac1") as WrapPanel;
                             if (panel != null)
                             {
                                 foreach (UIElement p in panel.Children)
@@ -688,17 +688,17 @@ namespace UtilityDiagnosticTool
             byte[] nvhByte = BitmapToNVHelper.transferToNvH(bitmapQR);
             bitmapQR.Dispose();
 
-            string setexo = "SIZE 100 mm,150 mm\r\nGAP 2 mm, 0 mm\r\nOFFSET 0 mm\r\nSET TEAR ON\r\nSPEED 5\r\nDENSITY 8\r\nCLS \r\n\r\nBITMAP x,y,width_bytes,height_dots,mode, \r\n"; //设定参数命令
-            string printm = "PRINT 1,1";//打印命令
+            string setupCmd = "SIZE 100 mm,150 mm\r\nGAP 2 mm, 0 mm\r\nOFFSET 0 mm\r\nSET TEAR ON\r\nSPEED 5\r\nDENSITY 8\r\nCLS \r\n\r\nBITMAP x,y,width_bytes,height_dots,mode, \r\n"; //设定参数命令
+            string printCmd = "PRINT 1,1";//打印命令
 
-            byte[] setexoByte = GetHex(setexo);
-            byte[] printmByte = GetHex(printm);
+            byte[] setupCmdByte = GetHex(setupCmd);
+            byte[] printCmdByte = GetHex(printCmd);
             byte[] endByte = new byte[] { 0x0d, 0x0a };
-            byte[] cByte = new byte[setexoByte.Length + nvhByte.Length + printmByte.Length + endByte.Length];
-            setexoByte.CopyTo(cByte, 0);
-            nvhByte.CopyTo(cByte, setexoByte.Length);
-            printmByte.CopyTo(cByte, setexoByte.Length + nvhByte.Length);
-            endByte.CopyTo(cByte, setexoByte.Length + nvhByte.Length + printmByte.Length);
+            byte[] cByte = new byte[setupCmdByte.Length + nvhByte.Length + printCmdByte.Length + endByte.Length];
+            setupCmdByte.CopyTo(cByte, 0);
+            nvhByte.CopyTo(cByte, setupCmdByte.Length);
+            printCmdByte.CopyTo(cByte, setupCmdByte.Length + nvhByte.Length);
+            endByte.CopyTo(cByte, setupCmdByte.Length + nvhByte.Length + printCmdByte.Length);
         }
 
         /// <summary>
@@ -777,13 +777,13 @@ namespace UtilityDiagnosticTool
         private void btn_Offline_Click(object sender, RoutedEventArgs e)
         {
             this.txt_Title2.Text = "";
-            string FH = "";
+            string strUrl = "";
             if (!string.IsNullOrWhiteSpace(txt_pur_lot.Text))
             {
                 SelectInfoByPurLot();
 
                 // The number is refreshed before the key is built, so the QR shows the next one.
-                FH = "api.vendor.example/wx/v?mac=" + txt_pur_lot.Text + "_" + txt_Ng_NO.Text.PadLeft(3, '0');
+                strUrl = "api.vendor.example/wx/v?mac=" + txt_pur_lot.Text + "_" + txt_Ng_NO.Text.PadLeft(3, '0');
             }
 
             if (_printInfoModel == null)
@@ -797,11 +797,11 @@ namespace UtilityDiagnosticTool
             // an empty lot.
             _printInfoModel.macAddress = txt_pur_lot.Text + "_" + txt_Ng_NO.Text.PadLeft(3, '0');
 
-            if (!string.IsNullOrWhiteSpace(FH))
+            if (!string.IsNullOrWhiteSpace(strUrl))
             {
                 CreaterQRCodeHelper ch = new CreaterQRCodeHelper();
                 int width = 256;
-                var bitmap = ch.Create2DCode(FH, "0", "2", width, width);
+                var bitmap = ch.Create2DCode(strUrl, "0", "2", width, width);
                 img_QRCode.Source = BitmapSourceConvert.ToBitmapSource(bitmap);
 
                 bitmap.Dispose();

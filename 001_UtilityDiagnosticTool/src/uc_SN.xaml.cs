@@ -151,10 +151,10 @@ namespace UtilityDiagnosticTool
                             var listQ = q.ToList();
                             if (listQ != null)
                             {
-                                var couments = listQ.FindAll(p => p.isfinish == "0");
-                                if (couments != null && couments.Count > 0)
+                                var unfinished = listQ.FindAll(p => p.isfinish == "0");
+                                if (unfinished != null && unfinished.Count > 0)
                                 {
-                                    model = couments[0];
+                                    model = unfinished[0];
                                 }
                             }
                         }
@@ -249,7 +249,7 @@ namespace UtilityDiagnosticTool
                     // Starts true and is reassigned only by an upgrade attempt. After a failed
                     // upgrade that is not retried, SN writing stays off for later records until
                     // another upgrade succeeds.
-                    bool bFlashStartus = true;
+                    bool bFlashStatus = true;
                     for (int i = 0; i < list.Count; i++)
                     {
                         // Cleared per record so a MAC or version from the previous printer is not
@@ -307,8 +307,8 @@ namespace UtilityDiagnosticTool
                                 if (fileList.Length > 0) filepath = fileList[0];
 
                                 //执行升级程序
-                                bFlashStartus = TransfEventSNupdate.Invoke(filepath, Command.SSSUPDATE);
-                                if (bFlashStartus)
+                                bFlashStatus = TransfEventSNupdate.Invoke(filepath, Command.SSSUPDATE);
+                                if (bFlashStatus)
                                 {
                                     // After flashing succeeds, the record's upgrade flag is set to
                                     // "0" in the database.
@@ -321,10 +321,10 @@ namespace UtilityDiagnosticTool
                                     if (MessageBox.Show("固件升级失败！是否继续？ 是，程序将重试；否，请连接新的打印机。", "提示", MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.Yes)
                                     {
                                         // Stepping i back makes the loop's i++ land on the same
-                                        // record, so Yes retries the upgrade for it. bFlashStartus
+                                        // record, so Yes retries the upgrade for it. bFlashStatus
                                         // is false, so the SN write below is skipped on this pass.
                                         --i;
-                                        bFlashStartus = false;
+                                        bFlashStatus = false;
                                     }
                                 }
 
@@ -334,7 +334,7 @@ namespace UtilityDiagnosticTool
 
                         if (snModel == null) snModel = list[i];
 
-                        if (bFlashStartus)
+                        if (bFlashStatus)
                         {
                             // An empty printerSN means no printer was read. OK steps back to retry
                             // the same record, Cancel ends the run.
@@ -906,8 +906,8 @@ namespace UtilityDiagnosticTool
                 Span span = new Span(new Run(str1)) { Foreground = System.Windows.Media.Brushes.RoyalBlue };
                 txt_SN_output.Inlines.Add(span);
             }
-            Span tempModel = new Span(new Run(".")) { Foreground = System.Windows.Media.Brushes.Transparent };
-            txt_SN_output.Inlines.Add(tempModel);
+            Span spacer = new Span(new Run(".")) { Foreground = System.Windows.Media.Brushes.Transparent };
+            txt_SN_output.Inlines.Add(spacer);
 
             txt_SN_output.Inlines.Add(new LineBreak());
             scrollViewer1.ScrollToEnd();
@@ -1484,8 +1484,8 @@ namespace UtilityDiagnosticTool
         {
             // Overwrites test3.txt in the application folder with a two-digit uppercase hex dump
             // of the bytes.
-            FileInfo HY_f = new FileInfo(AppDomain.CurrentDomain.BaseDirectory + "test3.txt");
-            StreamWriter m_StreamWriter = HY_f.CreateText();
+            FileInfo myFile = new FileInfo(AppDomain.CurrentDomain.BaseDirectory + "test3.txt");
+            StreamWriter m_StreamWriter = myFile.CreateText();
             // 把 byte 转换为文本
             foreach (var item in resArr)
             {
@@ -1690,18 +1690,18 @@ namespace UtilityDiagnosticTool
 
             temBit.Dispose();
 
-            byte[] labelbytee = String2HexHelper.GetHex(labelformat);
+            byte[] labelbyte = String2HexHelper.GetHex(labelformat);
             byte[] resArr1 = String2HexHelper.GetHex(labelend);
-            byte[] newlinee = System.Text.ASCIIEncoding.Default.GetBytes("\r\n");
-            byte[] totalsendData = new byte[labelbytee.Length + resArr.Length + newlinee.Length + resArr1.Length + newlinee.Length];
+            byte[] newline = Encoding.Default.GetBytes("\r\n");
+            byte[] totalsendData = new byte[labelbyte.Length + resArr.Length + newline.Length + resArr1.Length + newline.Length];
 
-            labelbytee.CopyTo(totalsendData, 0);
-            resArr.CopyTo(totalsendData, labelbytee.Length);
-            newlinee.CopyTo(totalsendData, labelbytee.Length + resArr.Length);
+            labelbyte.CopyTo(totalsendData, 0);
+            resArr.CopyTo(totalsendData, labelbyte.Length);
+            newline.CopyTo(totalsendData, labelbyte.Length + resArr.Length);
 
-            resArr1.CopyTo(totalsendData, labelbytee.Length + resArr.Length + newlinee.Length);
+            resArr1.CopyTo(totalsendData, labelbyte.Length + resArr.Length + newline.Length);
 
-            newlinee.CopyTo(totalsendData, labelbytee.Length + resArr.Length + newlinee.Length + resArr1.Length);
+            newline.CopyTo(totalsendData, labelbyte.Length + resArr.Length + newline.Length + resArr1.Length);
             return totalsendData;
         }
 
