@@ -362,7 +362,7 @@ namespace UtilityDiagnosticTool
             {
                 serialPort.Write(WriteBuffer, 0, WriteBuffer.Length);
             }
-            catch (Exception ex)
+            catch (Exception)
             {
 
             }
@@ -457,7 +457,7 @@ namespace UtilityDiagnosticTool
                     serialPort?.Close();
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 //关闭串口
                 serialPort?.Dispose();
@@ -554,7 +554,7 @@ namespace UtilityDiagnosticTool
                     //****************************
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
             }
             
@@ -702,7 +702,7 @@ namespace UtilityDiagnosticTool
                     }
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
             }
         }
@@ -756,7 +756,7 @@ namespace UtilityDiagnosticTool
                     }
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 serialPort.Close();
                 serialPort = null;
@@ -816,7 +816,7 @@ namespace UtilityDiagnosticTool
                     }
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 serialPort.Close();
                 serialPort = null;
@@ -843,7 +843,7 @@ namespace UtilityDiagnosticTool
                     System.Threading.Thread.Sleep(100);
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 serialPort.Close();
                 serialPort = null;
